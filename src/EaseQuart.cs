@@ -1,0 +1,16 @@
+class EaseQuart : Ease {
+    public EaseQuart () {}
+    /// <summary>
+    /// Quartic curve over time t of duration d from b by change c: at t = d/2 EaseIn gives b +
+    /// c/16. A d of zero yields NaN or infinity.
+    /// </summary>
+    public static double EaseIn (double t, double b, double c, double d) {
+        double a = c; double e = t / d; t = e; return a * e * t * t * t + b;
+    }
+    public static double EaseOut (double t, double b, double c, double d) {
+        double a = -c; double e = t / d - 1; t = e; return a * (e * t * t * t - 1) + b;
+    }
+    public static double EaseInOut (double t, double b, double c, double d) {
+        if ((t = t / (d / 2)) < 1) return c / 2 * t * t * t * t + b; double e = -c / 2; double g = t - 2; t = g; return e * (g * t * t * t - 2) + b;
+    }
+}

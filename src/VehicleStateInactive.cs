@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Default state, with the base behaviour only; VehicleFSM starts in it.
+/// </summary>
+public class VehicleStateInactive : IVehicleState
+{ }
