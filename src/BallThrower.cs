@@ -56,9 +56,8 @@ public class BallThrower : MonoBehaviour {
 
 	void SetSpeedBasedOnTime(Vector3 target){
 		Vector3 difference = transform.position - target;
-		// Zeroes Z, not Y, so this horizontal distance differs from the XZ distance used in
-		// CalculateVelocity.
-		float diffOnXZSqrMagnitude = Vector3Helper.ModifyZ(difference, 0f).magnitude;
+		// Zeroes Y, so this is the horizontal (XZ) distance, as in CalculateVelocity.
+		float diffOnXZSqrMagnitude = Vector3Helper.ModifyY(difference, 0f).magnitude;
 		// With distance 4 and time 1, speedOnXZ is 4 units per second.
 		speedOnXZ = diffOnXZSqrMagnitude / time;
 	}

@@ -59,7 +59,7 @@ public class BearAnimalState : AnimalState
 
     protected void StartLookingPanda()
     {
-        lookObjectBody.StartLookAtTarget(DrPandaPostman.drPandaPostman.pandaHeadPoint);
+        lookObjectBody.StartLookAtTarget(ZenleTixPostman.zenleTixPostman.pandaHeadPoint);
     }
 
     protected void StopLookingPanda()

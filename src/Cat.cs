@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Holds the scene references the cat states copy in Awake.
 /// </summary>

@@ -52,7 +52,7 @@ public class TreeInteraction : ShakableObstacleInteraction {
     void PlaceItemOverPanda (GameObject item) {
         var tree = item.transform;
 
-        Vector3 pandaHeadPosition = DrPandaPostman.drPandaPostman.pandaHeadPoint.position;
+        Vector3 pandaHeadPosition = ZenleTixPostman.zenleTixPostman.pandaHeadPoint.position;
 
         // Keeps the panda head's X and Z but takes Y from dropPoint, so the fruit starts at the
         // tree's drop height directly above the panda.

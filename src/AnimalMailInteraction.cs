@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks where an animal takes its mail; PostmanAnimal reads its transform.
+/// </summary>
+public class AnimalMailInteraction : MonoBehaviour {
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// What a ground object is made of.
+/// </summary>
+public enum GroundTypeEnum {
+	Grass
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The map's in-game UI; null in scenes without it.
+/// </summary>
+public class InGameUIMap : InGameUI {
+	public static InGameUIMap inGameUIMap;
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Called by LanguageManager once a language has been loaded.
+/// </summary>
+public delegate void LanguageLoadCallback();

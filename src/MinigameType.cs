@@ -1,0 +1,5 @@
+/// <summary>
+/// The post-office minigames.
+/// </summary>
+public enum MinigameType {
+}

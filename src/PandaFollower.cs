@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Follows the panda on the map and carries the camera's place.
+/// </summary>
+public class PandaFollower : MonoBehaviour {
+	public Transform cameraPosition;
+}

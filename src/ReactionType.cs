@@ -1,0 +1,5 @@
+/// <summary>
+/// How an animal reacts to the gift it unpacks.
+/// </summary>
+public enum ReactionType {
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The animal driving a vehicle.
+/// </summary>
+public enum TypeOfDrivingAnimal {
+	Giraffe,
+	Mole
+}

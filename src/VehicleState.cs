@@ -1,0 +1,8 @@
+/// <summary>
+/// The states of VehicleFSM; it starts in inactive.
+/// </summary>
+public enum VehicleState {
+	inactive,
+	stationed,
+	driving
+}

@@ -1,0 +1,15 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Typed options for an iTween call; ToHash turns them into the Hashtable iTween takes.
+/// </summary>
+public class iTweenParams {
+	public bool isLocal;
+	public Vector3 rotation;
+	public float time;
+
+	public Hashtable ToHash() {
+		return null;
+	}
+}

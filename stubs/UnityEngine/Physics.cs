@@ -1,0 +1,169 @@
+// Engine stand-in (stubs/UnityEngine): physics — colliders, rigidbodies, raycasts against box colliders and the collision records the host hands to scripts; nothing is simulated.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class Collider : Component {
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+
+		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+
+		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
+			hitInfo = new RaycastHit();
+			float distance;
+			Vector3 normal;
+			if (!Hit(ray, maxDistance, out distance, out normal)) return false;
+			hitInfo = new RaycastHit { point = ray.GetPoint(distance), normal = normal, distance = distance, collider = this };
+			return true;
+		}
+
+		internal virtual bool Hit(Ray ray, float maxDistance, out float distance, out Vector3 normal) {
+			distance = 0f;
+			normal = Vector3.zero;
+			return false;
+		}
+	}
+
+	public class BoxCollider : Collider {
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+
+		static float At(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
+
+		public override Bounds bounds {
+			get {
+				Vector3 half = size * 0.5f, lo = Vector3.zero, hi = Vector3.zero;
+				for (int i = 0; i < 8; i++) {
+					Vector3 corner = transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -half.x : half.x,
+						(i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z));
+					if (i == 0) { lo = hi = corner; continue; }
+					lo = new Vector3(Math.Min(lo.x, corner.x), Math.Min(lo.y, corner.y), Math.Min(lo.z, corner.z));
+					hi = new Vector3(Math.Max(hi.x, corner.x), Math.Max(hi.y, corner.y), Math.Max(hi.z, corner.z));
+				}
+				return new Bounds((lo + hi) * 0.5f, hi - lo);
+			}
+		}
+
+		// The ray in the box's local space (scale included), so the ray parameter stays the world distance.
+		internal override bool Hit(Ray ray, float maxDistance, out float distance, out Vector3 normal) {
+			distance = 0f;
+			normal = Vector3.zero;
+			Vector3 scale = transform.lossyScale;
+			if (scale.x == 0f || scale.y == 0f || scale.z == 0f) return false;
+			Vector3 o = transform.InverseTransformPoint(ray.origin);
+			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+			Vector3 half = new Vector3(Math.Abs(size.x), Math.Abs(size.y), Math.Abs(size.z)) * 0.5f;
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+			int axis = -1;
+			float side = 0f;
+			for (int i = 0; i < 3; i++) {
+				float lo = At(center, i) - At(half, i), hi = At(center, i) + At(half, i), oi = At(o, i), di = At(d, i);
+				if (Math.Abs(di) < 1e-12f) {
+					if (oi < lo || oi > hi) return false;
+					continue;
+				}
+				float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
+				if (Math.Min(t1, t2) > tmin) { tmin = Math.Min(t1, t2); axis = i; side = di > 0f ? -1f : 1f; }
+				tmax = Math.Min(tmax, Math.Max(t1, t2));
+			}
+			if (axis < 0 || tmax < tmin || tmin < 0f || tmin > maxDistance) return false;
+			distance = tmin;
+			Vector3 n = new Vector3(axis == 0 ? side / scale.x : 0f, axis == 1 ? side / scale.y : 0f, axis == 2 ? side / scale.z : 0f);
+			normal = (transform.rotation * n).normalized;
+			return true;
+		}
+	}
+
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+
+	public class Rigidbody : Component {
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+		public float mass { get; set; } = 1f;
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+
+		// Only the instant modes change anything: there is no simulation step to apply a continuous force.
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
+			if (isKinematic) return;
+			if (mode == ForceMode.Impulse) velocity += force / mass;
+			else if (mode == ForceMode.VelocityChange) velocity += force;
+		}
+	}
+
+	public struct RaycastHit {
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; set; }
+		public Transform transform => collider != null ? collider.transform : null;
+		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+	}
+
+	public struct ContactPoint {
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public Collider thisCollider { get; set; }
+		public Collider otherCollider { get; set; }
+		public float separation { get; set; }
+
+		public ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider) : this() {
+			this.point = point;
+			this.normal = normal;
+			this.thisCollider = thisCollider;
+			this.otherCollider = otherCollider;
+		}
+	}
+
+	public class Collision {
+		public Collider collider { get; set; }
+		public Rigidbody rigidbody { get; set; }
+		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
+		public Vector3 relativeVelocity { get; set; }
+		public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
+		public GameObject gameObject => transform != null ? transform.gameObject : null;
+	}
+
+	public static class Physics {
+		public const int IgnoreRaycastLayer = 1 << 2;
+		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+		public const int AllLayers = -1;
+		public static bool queriesHitTriggers { get; set; } = true;
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Collider c in Object.FindObjectsOfType<Collider>()) {
+				RaycastHit hit;
+				if (c.enabled && (queriesHitTriggers || !c.isTrigger) && (layerMask & (1 << c.gameObject.layer)) != 0
+					&& c.Raycast(ray, out hit, maxDistance))
+					hits.Add(hit);
+			}
+			return hits.ToArray();
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
+			hitInfo = new RaycastHit();
+			bool found = false;
+			foreach (RaycastHit hit in RaycastAll(ray, maxDistance, layerMask))
+				if (!found || hit.distance < hitInfo.distance) { hitInfo = hit; found = true; }
+			return found;
+		}
+
+		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
+			RaycastHit hit;
+			return Raycast(ray, out hit, maxDistance, layerMask);
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
+			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
+			RaycastHit hit;
+			return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
+		}
+	}
+}
