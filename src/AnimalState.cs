@@ -28,16 +28,25 @@ public class AnimalState : MonoBehaviour {
 	}
 
 	protected void SendStateFinishEvent() {
+		if (OnStateFinish != null)
+			OnStateFinish(this);
 	}
 
 	/// <summary>
 	/// Plays the sequence and waits until it has run out.
 	/// </summary>
 	protected IEnumerator PlayAnimationSequence(AnimationSequence animationSequence) {
-		yield break;
+		animationSequence.PlaySequence();
+		while (animationSequence.isRunning)
+			yield return null;
 	}
 
+	/// <summary>
+	/// Stops the state's coroutines and its pending invokes.
+	/// </summary>
 	public virtual void InterruptState() {
+		StopAllCoroutines();
+		CancelInvoke();
 	}
 
 	public virtual void PauseAnimations() {
