@@ -4,9 +4,13 @@
 /// Holds the event data the emitters read.
 /// </summary>
 public class MecanimEventManager {
+	internal static MecanimEventData[] dataSources = new MecanimEventData[0];
+
 	public static void SetEventDataSource(MecanimEventData dataSource) {
+		dataSources = new[] { dataSource };
 	}
 
 	public static void SetEventDataSource(MecanimEventData[] dataSources) {
+		MecanimEventManager.dataSources = dataSources;
 	}
 }
