@@ -9,7 +9,7 @@ namespace QuataRen {
 		/// Starts loading the scene on top of the open ones; yield on the result to wait for it.
 		/// </summary>
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) {
-			return null;
+			return Application.LoadLevelAdditiveAsync(levelName);
 		}
 	}
 }
