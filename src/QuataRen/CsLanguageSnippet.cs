@@ -5,10 +5,28 @@ namespace QuataRen {
 	/// Shows a text snippet of the loaded language.
 	/// </summary>
 	public class CsLanguageSnippet : MonoBehaviour {
+		private string snippetId;
+
+		/// <summary>
+		/// The snippet's text in the loaded language, drawn by the Renderer beside it.
+		/// </summary>
+		public string text { get; private set; }
+
 		/// <summary>
 		/// Shows the snippet with this id.
 		/// </summary>
 		public void SetSnippet(string snippetId) {
+			this.snippetId = snippetId;
+			LanguageManager.AddListener(Refresh);
+			Refresh();
+		}
+
+		void Refresh() {
+			text = LanguageManager.GetSnippet(snippetId);
+		}
+
+		void OnDestroy() {
+			LanguageManager.RemoveListener(Refresh);
 		}
 	}
 }
