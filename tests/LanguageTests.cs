@@ -43,6 +43,7 @@ public class LanguageManagerTests : EngineTest {
 			File.WriteAllText(Path.Combine(EngineLoop.resourcesPath, "language", "languages.txt"), "German,Deutsch");
 			LanguageManager.Load(SystemLanguage.German);
 		} finally {
+			Directory.Delete(EngineLoop.resourcesPath, true);
 			EngineLoop.resourcesPath = saved;
 		}
 		Assert.Equal("Lade Daten, bitte warten", snippet.text);
@@ -55,6 +56,8 @@ public class OBBDownloaderSceneTests : EngineTest, IDisposable {
 	public new void Dispose() {
 		EngineLoop.isEditor = false;
 		BuildChecker.plan = "";
+		if (GooglePlayDownloader.externalStoragePath != null)
+			Directory.Delete(GooglePlayDownloader.externalStoragePath, true);
 		GooglePlayDownloader.externalStoragePath = null;
 		base.Dispose();
 	}
