@@ -15,6 +15,14 @@ public class LeanTweenParams {
 	public float delay;
 
 	public Hashtable ToHash() {
-		return null;
+		Hashtable hash = new Hashtable();
+		if (onComplete != null)
+			hash["onComplete"] = onComplete;
+		if (onCompleteTarget != null)
+			hash["onCompleteTarget"] = onCompleteTarget;
+		hash["ease"] = easeType;
+		hash["orientToPath"] = orientToPath;
+		hash["delay"] = delay;
+		return hash;
 	}
 }

@@ -10,6 +10,10 @@ public class iTweenParams {
 	public float time;
 
 	public Hashtable ToHash() {
-		return null;
+		Hashtable hash = new Hashtable();
+		hash["islocal"] = isLocal;
+		hash["rotation"] = rotation;
+		hash["time"] = time;
+		return hash;
 	}
 }

@@ -7,7 +7,10 @@ using UnityEngine;
 public class LeanTweenPath : MonoBehaviour {
 	public Transform[] pts;
 
+	/// <summary>
+	/// The control points' current world positions.
+	/// </summary>
 	public Vector3[] vec3 {
-		get { return null; }
+		get { return System.Array.ConvertAll(pts, p => p.position); }
 	}
 }

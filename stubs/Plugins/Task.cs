@@ -1,8 +1,9 @@
 // Replacement for the coroutine task script (written from its callers; not the script's code).
 using System.Collections;
+using UnityEngine;
 
 /// <summary>
-/// Runs a coroutine and tells when it has finished.
+/// Runs a coroutine on a hidden object of its own and tells when it has finished.
 /// </summary>
 public class Task {
 	public delegate void FinishedHandler(bool manual);
@@ -12,12 +13,33 @@ public class Task {
 	/// </summary>
 	public event FinishedHandler Finished;
 
+	class Runner : MonoBehaviour {
+	}
+
+	static Runner runner;
+	readonly IEnumerator coroutine;
+
 	/// <summary>
 	/// With autoStart false the coroutine waits for Start.
 	/// </summary>
-	public Task(IEnumerator c, bool autoStart) {
+	public Task(IEnumerator c, bool autoStart = true) {
+		coroutine = c;
+		if (autoStart)
+			Start();
 	}
 
 	public void Start() {
+		if (runner == null) {
+			GameObject go = new GameObject("~Task");
+			Object.DontDestroyOnLoad(go);
+			runner = go.AddComponent<Runner>();
+		}
+		runner.StartCoroutine(Run());
+	}
+
+	IEnumerator Run() {
+		yield return coroutine;
+		if (Finished != null)
+			Finished(false);
 	}
 }
