@@ -75,24 +75,33 @@ public class TweenTests : EngineTest {
 		Assert.False(LeanTween.isTweening(stamp.gameObject));
 	}
 
-	[Fact]
-	public void ThePigWalksBackFacingItsWayHoldsWhilePausedThenSitsAndTurnsItsHead() {
-		Pig pig = Make<Pig>("pig");
-		Animator animator = Make<Animator>("body");
+	Pig pig;
+	Animator animator;
+	GameObject model;
+
+	PigStateWalkBack WalkingPig() {
+		pig = Make<Pig>("pig");
+		animator = Make<Animator>("body");
 		Set(pig, "pigAnimator", animator);
 		Set(pig, "gameBoyAnimator", Make<Animator>("gameBoy"));
-		GameObject model = new GameObject("model");
+		model = new GameObject("model");
 		model.transform.SetParent(pig.transform, false);
 		Set(pig, "model", model);
 		PigStateWalkBack walk = pig.gameObject.AddComponent<PigStateWalkBack>();
 		Transform sit = Make<Transform>("sit");
-		sit.eulerAngles = new Vector3(0, 180, 0);
+		sit.eulerAngles = new Vector3(0, 300, 0);
 		Set(walk, "sitPosition", sit);
 		Set(walk, "backPath", Path(Vector3.zero, new Vector3(0, 0, 4), new Vector3(4, 0, 4)));
 		Set(walk, "backTime", 1f);
 		EngineLoop.Step();
 		walk.StartCoroutine(walk.EnterState());
 		EngineLoop.Run(0.25f);
+		return walk;
+	}
+
+	[Fact]
+	public void ThePigWalksBackFacingItsWayHoldsWhilePausedThenSitsAndTurnsItsHead() {
+		PigStateWalkBack walk = WalkingPig();
 		Near(Vector3.forward, pig.transform.forward);
 		walk.PauseAnimations();
 		Vector3 held = pig.transform.position;
@@ -102,21 +111,33 @@ public class TweenTests : EngineTest {
 		EngineLoop.Run(0.5f);
 		Near(Vector3.right, pig.transform.forward);
 		Assert.True(pig.transform.position.x > 0.5f && pig.transform.position.z == 4f);
-		EngineLoop.Run(0.9f);
+		EngineLoop.Run(0.53f);
+		Assert.InRange(pig.transform.eulerAngles.y, 160f, 230f);
+		EngineLoop.Run(0.37f);
 		Near(new Vector3(4, 0, 4), pig.transform.position);
-		Near(new Vector3(0, 180, 0), pig.transform.eulerAngles);
+		Near(new Vector3(0, 300, 0), pig.transform.eulerAngles);
 		Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("ToSit"));
 
 		Transform side = Make<Transform>("side");
-		side.position = new Vector3(5, 0, 4);
+		side.position = new Vector3(4, 0, 9);
 		pig.RotateTo(side);
 		EngineLoop.Run(0.25f);
-		Assert.InRange(model.transform.eulerAngles.y, 100f, 170f);
+		Assert.InRange(model.transform.eulerAngles.y, 310f, 350f);
 		EngineLoop.Run(0.3f);
-		Near(new Vector3(0, 90, 0), model.transform.eulerAngles);
+		Near(Vector3.forward, model.transform.forward);
 		pig.RotateBack();
 		EngineLoop.Run(0.55f);
-		Near(Vector3.zero, model.transform.localEulerAngles);
+		Assert.True(model.transform.localRotation == Quaternion.identity);
+	}
+
+	[Fact]
+	public void AnInterruptedWalkStopsWhereItIsAndNeverSits() {
+		PigStateWalkBack walk = WalkingPig();
+		walk.InterruptState();
+		Vector3 stopped = pig.transform.position;
+		EngineLoop.Run(1.5f);
+		Assert.Equal(stopped, pig.transform.position);
+		Assert.False(animator.GetCurrentAnimatorStateInfo(0).IsName("ToSit"));
 	}
 
 	[Fact]

@@ -64,10 +64,9 @@ public class LeanTween : MonoBehaviour {
 			t.passed += Time.deltaTime;
 			if (t.passed < t.delay)
 				continue;
-			if (!t.started) {
-				t.started = true;
+			if (!t.started && t.get != null)
 				t.from = t.get();
-			}
+			t.started = true;
 			float done = t.time > 0f ? (t.passed - t.delay) / t.time : t.legs;
 			if (done >= t.legs) {
 				Apply(t, t.pingPong ? 0f : 1f);
@@ -151,7 +150,7 @@ public class LeanTween : MonoBehaviour {
 	/// Moves along the path of points, from the first to the last at an even speed.
 	/// </summary>
 	public static int move(GameObject gameObject, Vector3[] to, float time, Hashtable optional) {
-		return Add(gameObject, () => Vector3.zero, null, Vector3.zero, time, optional, (Vector3[])to.Clone());
+		return Add(gameObject, null, null, Vector3.zero, time, optional, to);
 	}
 
 	public static int moveLocal(GameObject gameObject, Vector3 to, float time) {
