@@ -5,4 +5,10 @@ using UnityEngine;
 /// </summary>
 public class PandaFollower : MonoBehaviour {
 	public Transform cameraPosition;
+
+	void LateUpdate() {
+		if (ZenleTixPostman.zenleTixPostman != null) {
+			transform.position = ZenleTixPostman.zenleTixPostman.transform.position;
+		}
+	}
 }

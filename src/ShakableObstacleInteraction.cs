@@ -1,9 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the obstacles that shake when something meets them.
+/// Base of the obstacles that shake when something meets them: a collision with an object that
+/// carries an IInteractable hands it to ProcessInteractable.
 /// </summary>
-public class ShakableObstacleInteraction : MonoBehaviour {
-	public virtual void ProcessInteractable(IInteractable interactableObj) {
+public abstract class ShakableObstacleInteraction : MonoBehaviour {
+	public abstract void ProcessInteractable(IInteractable interactableObj);
+
+	void OnCollisionEnter(Collision collision) {
+		IInteractable interactable = collision.gameObject.GetComponent<IInteractable>();
+		if (interactable != null) {
+			ProcessInteractable(interactable);
+		}
 	}
 }

@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The panda on the map (its object is tagged "Player"); animals look at its head point and
-/// parcels go into its basket.
+/// parcels go into its basket. Shaken by it, a tree drops its fruit over its head.
 /// </summary>
-public class ZenleTixPostman : MonoBehaviour {
+public class ZenleTixPostman : IInteractable {
 	public static ZenleTixPostman zenleTixPostman { get; private set; }
 
 	public Basket basket;
@@ -22,5 +22,9 @@ public class ZenleTixPostman : MonoBehaviour {
 		if (zenleTixPostman == this) {
 			zenleTixPostman = null;
 		}
+	}
+
+	public override void InteractTree(TreeInteraction tree) {
+		tree.DropItemToPandaHead();
 	}
 }
