@@ -2,8 +2,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Tells when its object is touched: a press whose ray from the main camera first hits, within mask,
-/// a collider of this object.
+/// Tells when its object is touched: a press of the mouse button casts the main camera's ray through
+/// the pointer against the colliders on the mask's layers.
 /// </summary>
 public class UnityInputDetectorBehaviour : MonoBehaviour {
 	public delegate void TouchHandler(UnityInputDetectorTouch touch);
@@ -16,11 +16,13 @@ public class UnityInputDetectorBehaviour : MonoBehaviour {
 	public static int mask;
 
 	void Update() {
+		if (!Input.GetMouseButtonDown(0) || Camera.main == null) {
+			return;
+		}
 		RaycastHit hit;
-		if (Input.GetMouseButtonDown(0) && Camera.main != null && OnTouch != null
-			&& Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, mask)
-			&& hit.transform.gameObject == gameObject) {
-			OnTouch(new UnityInputDetectorTouch());
+		if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, mask)
+			&& hit.collider.gameObject == gameObject && OnTouch != null) {
+			OnTouch(new UnityInputDetectorTouch { position = Input.mousePosition });
 		}
 	}
 }
