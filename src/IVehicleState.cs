@@ -19,10 +19,11 @@ public class IVehicleState {
 		yield break;
 	}
 
-	protected IEnumerator Update() {
+	protected virtual IEnumerator Update() {
 		yield break;
 	}
 
 	public void StartUpdate() {
+		update.Start();
 	}
 }

@@ -59,12 +59,10 @@ public class VehicleAnimalManager : MonoBehaviour
         myAnimator.CrossFade("bumped", 0.2f);
     }
 
-    /// <summary>
-    /// Unlike the mole, this does not stop running coroutines, so a second call starts a second
-    /// honk loop.
-    /// </summary>
     public void GirrafeIdleAnimation()
     {
+        StopAllCoroutines();
+
         StartCoroutine(GiraffeIdleAnimationLoop());
     }
 
