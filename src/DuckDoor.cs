@@ -107,9 +107,8 @@ public class DuckDoor : MonoBehaviour{
 
     public void ResetDoors()
     {
-        // Cancels tweens on this object, while the rotate tweens run on door, so those may keep
-        // going after the reset.
-        LeanTween.cancel(gameObject);
+        // The swings run on door, so their tweens are cancelled there.
+        LeanTween.cancel(door);
         door.transform.localRotation = doorDefaultRot;
     }
 	

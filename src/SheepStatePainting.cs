@@ -154,10 +154,7 @@ public class SheepStatePainting : SheepAnimalState
 			
 			yield return StartCoroutine(PlayAnimationSequence(this.modelAnimationSequence));
 			
-			// The whole time since the start is added on every pass, so the total grows faster
-			// than real time. Pass times of 8 s then 16 s give 8 + 16 = 24, then 24 + 24 = 48,
-			// which ends the loop earlier than 30 real seconds.
-			timeElaspsed += (Time.realtimeSinceStartup - startTime);
+			timeElaspsed = Time.realtimeSinceStartup - startTime;
 		}
 		
 		this.modelAnimationSequence.AddLoopingAnimation(
