@@ -172,8 +172,14 @@ public class MailTests : EngineTest {
 		Assert.True(parcels[3].wasOnBike);
 		Assert.Same(parcels[3].transform, parcels[3].parcelBox.transform.parent);
 		Assert.Same(floors[2].transform, parcels[2].parcelBox.transform.parent);
-		Assert.True(EngineLoop.RunUntil(() => parcels[2].parcelBox.GetComponent<BallThrower>() == null, 1f));
+		Near(Vector3.zero, parcels[1].parcelBox.transform.localScale);
+		EngineLoop.Run(2.1f);
+		Assert.Null(parcels[2].parcelBox.GetComponent<BallThrower>());
 		Near(floors[2].transform.position, parcels[2].parcelBox.transform.position, 0.2f);
+		Near(3.29f * Vector3.one, parcels[2].parcelBox.transform.localScale);
+		Assert.Same(floors[1].transform, parcels[1].parcelBox.transform.parent);
+		Near(floors[1].transform.position, parcels[1].parcelBox.transform.position);
+		Near(1.794f * Vector3.one, parcels[1].parcelBox.transform.localScale);
 		parcels[0].RemoveFromBasket(false);
 		Assert.Equal(new[] { parcels[1], parcels[2], null }, floors.Select(f => f.parcel));
 		Assert.Same(floors[0].transform, parcels[1].parcelBox.transform.parent);
@@ -181,8 +187,11 @@ public class MailTests : EngineTest {
 		parcels[3].PutInBasket(true);
 		Assert.Same(parcels[3], floors[2].parcel);
 		parcels[1].RemoveFromBasket(true);
-		EngineLoop.Run(1.2f);
+		EngineLoop.Run(1.4f);
 		Assert.Equal(new[] { parcels[2], parcels[3], null }, floors.Select(f => f.parcel));
+		Near(Vector3.zero, parcels[1].parcelBox.transform.localScale);
+		Assert.Same(floors[1].transform, parcels[3].parcelBox.transform.parent);
+		Near(floors[1].transform.position, parcels[3].parcelBox.transform.position);
 		parcels[4].PutInBasket(true);
 		Assert.Same(parcels[4], floors[2].parcel);
 	}
