@@ -46,6 +46,8 @@ namespace UnityEngine {
 					continue;
 				Component made = (Component)Activator.CreateInstance(c.GetType(), true);
 				made.owner = copy;
+				if (c is Behaviour)
+					((Behaviour)made).isEnabled = ((Behaviour)c).isEnabled;
 				copy.components.Add(made);
 				map[c] = made;
 			}

@@ -336,7 +336,7 @@ namespace UnityEngine {
 	}
 
 	public class Behaviour : Component {
-		bool isEnabled = true;
+		internal bool isEnabled = true;
 		// Whether OnEnable was the last of OnEnable/OnDisable to run.
 		internal bool live;
 
