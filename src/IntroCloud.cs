@@ -32,14 +32,19 @@ public class IntroCloud : MonoBehaviour {
     }
 
     void CheckEdge() {
+        // localEulerAngles.z is read back in 0..360; the edges may be negative, so compare the
+        // signed angle.
+        var angle = transform.localEulerAngles.z;
+        if (angle > 180) {
+            angle -= 360;
+        }
+
         if (clockwise) {
-            // localEulerAngles.z is read back in 0..360, so a negative rightEdgeAngle such as -25
-            // is never beaten here; the wrap test relies on the values set in the Inspector.
-            if (transform.localEulerAngles.z < rightEdgeAngle) {
+            if (angle < rightEdgeAngle) {
                 ResetCloudPosition();
             }
         } else {
-            if (transform.localEulerAngles.z > leftEdgeAngle) {
+            if (angle > leftEdgeAngle) {
                 ResetCloudPosition();
             }
         }
