@@ -82,9 +82,8 @@ public class IntroLogo : MonoBehaviour {
         var rotateParams = new LeanTweenParams();
         rotateParams.delay = delay;
         rotateParams.easeType = LeanTweenType.easeOutQuad;
-        // 1432 degrees is about four full turns; this rotation gets no tween parameters, so it
-        // starts without the delay or the ease.
-        LeanTween.rotateZ(letter.gameObject, 1432, logoFlyTime);
+        // 1432 degrees is about four full turns.
+        LeanTween.rotateZ(letter.gameObject, 1432, logoFlyTime, rotateParams.ToHash());
 
         Invoke("PlayLetterFlyOutSound", delay);
     }

@@ -16,14 +16,20 @@ static class Program {
 
 	static int Main() {
 		EngineLoop.RegisterScene("intro", BuildIntro);
-		EngineLoop.RegisterScene(PostOfficeScene, () => {
-			Print("the post office level is asked for");
+		EngineLoop.RegisterScene("postoffice", () => {
+			Print("the post office scene loads");
 			postOfficeAsked = true;
 		});
+		CustomLoader.OnStartLoadSequence += loader => Print("PostmanLoader asks for the post office level; the loader starts");
+		UnityEngine.Random.InitState(4);
 		Application.LoadLevel("intro");
 		bool touched = false;
 		while (!postOfficeAsked && Time.time < 30) {
 			EngineLoop.Step();
+			// The panda's controller: a one-off animation goes back to Idle when it ends.
+			foreach (Animator animator in UnityEngine.Object.FindObjectsOfType<Animator>())
+				if (StateOf(animator, "ThrowPaper", "Wave", "Scratch") != "none" && animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1)
+					animator.Play("Idle");
 			foreach (KeyValuePair<string, Func<string>> watch in watches) {
 				string state, was;
 				if (!postOfficeAsked && (state = watch.Value()) != (shown.TryGetValue(watch.Key, out was) ? was : null)) {
@@ -97,6 +103,13 @@ static class Program {
 		camera.transform.position = new Vector3(0, 0, -10);
 		Make<InputDetectorInitializer>("InputDetector").inputDetectorMask = new LayerMask { value = 1 << 0 };
 
+		Transform sounds = Make<Transform>("Sounds");
+		foreach (string sound in new[] { "BikeRide", "BikeBreak", "LetterFlyOut", "LogoWriting", "LogoStamp" }) {
+			AudioSource source = Make<AudioSource>(sound, sounds);
+			source.clip = AudioClip.Create(sound, 2000, 1, 1000, false);
+			source.playOnAwake = false;
+		}
+
 		IntroStartButton button = Make<IntroStartButton>("StartButton", null, 0, -3);
 		button.gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 1, 1);
 		button.gameObject.AddComponent<UnityInputDetectorBehaviour>();
@@ -105,7 +118,7 @@ static class Program {
 		Animation ride = panda.gameObject.AddComponent<Animation>();
 		ride.AddClip(Clip("ComeIn", 3, WrapMode.Once, "OnSlowDowm", 2.2f, "OnComeInFinish", 3f), "ComeIn");
 		ride.AddClip(Clip("GoOut", 2, WrapMode.Once), "GoOut");
-		Animator pandaAnimator = MakeAnimator(panda.gameObject, Clip("Ride", 1, WrapMode.Loop), Clip("Idle", 2, WrapMode.Loop, "OnIdleAnimationFinish", 2f),
+		Animator pandaAnimator = MakeAnimator(panda.gameObject, Clip("Ride", 1, WrapMode.Loop), Clip("Idle", 1, WrapMode.Loop, "OnIdleAnimationFinish", 1f),
 			Clip("ThrowPaper", 1, WrapMode.Once), Clip("Wave", 1.5f, WrapMode.Once), Clip("Scratch", 1.5f, WrapMode.Once));
 		pandaAnimator.Play("Ride");
 		Transform bike = Make<IntroAnimationEventReceiver>("Bike", panda.transform).transform;
@@ -146,15 +159,15 @@ static class Program {
 		Watch("panda's Animation", () => ride.IsPlaying("ComeIn") ? "ComeIn" : ride.IsPlaying("GoOut") ? "GoOut" : "stopped");
 		Watch("panda's Animator", () => StateOf(pandaAnimator, "Ride", "Idle", "ThrowPaper", "Wave", "Scratch"));
 		Watch("bike's Animator", () => StateOf(bikeAnimator, "Ride", "Idle"));
-		Watch("letter", () => !letterRenderer.enabled ? "hidden" : LeanTween.isTweening(letter.gameObject) ? "flying" : "at " + letter.transform.position);
+		Watch("letter", () => !letterRenderer.enabled ? "hidden" : LeanTween.isTweening(letter.gameObject) ? "flying"
+			: string.Format("at {0}, turned to {1:0} deg", letter.transform.position, letter.transform.localEulerAngles.z));
 		Watch("logo", () => !writing.enabled ? "hidden" : writing.material.GetFloat("_Progress") <= 1 ? "being written" : "written");
 		Watch("stamp", () => stampRenderer.enabled ? "shown" : "hidden");
 		Watch("start button", () => button.GetComponent<Collider>().enabled ? "on" : "off");
 		Watch("clock", () => string.Format("hour hand at {0:0} deg, minute hand at {1:0} deg", hourHand.localEulerAngles.z, minuteHand.localEulerAngles.z));
-		Watch("back key quits", () => EngineLoop.quitRequested ? "quit requested" : "no");
+		Watch("sounds playing", () => string.Join(", ", sounds.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying).Select(a => a.name)));
+		Watch("sound volume", () => AudioVolumeControl.SoundVolume.ToString());
 	}
-
-	const string PostOfficeScene = "postoffice";
 }
 
 /// <summary>
