@@ -12,19 +12,19 @@ using UnityEngine;
 static class Program {
 	static readonly List<KeyValuePair<string, Func<string>>> watches = new List<KeyValuePair<string, Func<string>>>();
 	static readonly Dictionary<string, string> shown = new Dictionary<string, string>();
-	static bool postOfficeAsked;
+	static bool postOfficeLoaded;
 
 	static int Main() {
 		EngineLoop.RegisterScene("intro", BuildIntro);
 		EngineLoop.RegisterScene("postoffice", () => {
 			Print("the post office scene loads");
-			postOfficeAsked = true;
+			postOfficeLoaded = true;
 		});
 		CustomLoader.OnStartLoadSequence += loader => Print("PostmanLoader asks for the post office level; the loader starts");
-		UnityEngine.Random.InitState(4);
+		UnityEngine.Random.InitState(6);
 		Application.LoadLevel("intro");
 		bool touched = false;
-		while (!postOfficeAsked && Time.time < 30) {
+		while (!postOfficeLoaded && Time.time < 30) {
 			EngineLoop.Step();
 			// The panda's controller: a one-off animation goes back to Idle when it ends.
 			foreach (Animator animator in UnityEngine.Object.FindObjectsOfType<Animator>())
@@ -32,7 +32,7 @@ static class Program {
 					animator.Play("Idle");
 			foreach (KeyValuePair<string, Func<string>> watch in watches) {
 				string state, was;
-				if (!postOfficeAsked && (state = watch.Value()) != (shown.TryGetValue(watch.Key, out was) ? was : null)) {
+				if (!postOfficeLoaded && (state = watch.Value()) != (shown.TryGetValue(watch.Key, out was) ? was : null)) {
 					shown[watch.Key] = state;
 					Print(watch.Key + ": " + state);
 				}
@@ -46,8 +46,8 @@ static class Program {
 				EngineLoop.SetMouse(Vector3.zero, false);
 			}
 		}
-		Print(postOfficeAsked ? "done" : "the post office level was never asked for");
-		return postOfficeAsked ? 0 : 1;
+		Print(postOfficeLoaded ? "done" : "the post office scene never loaded");
+		return postOfficeLoaded ? 0 : 1;
 	}
 
 	static void Print(string text) {
@@ -98,7 +98,7 @@ static class Program {
 	/// </summary>
 	static void BuildIntro() {
 		Print("intro scene loaded");
-		Camera camera = Make<Camera>("Main Camera", null, 0, 0);
+		Camera camera = Make<Camera>("Main Camera");
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 0, -10);
 		Make<InputDetectorInitializer>("InputDetector").inputDetectorMask = new LayerMask { value = 1 << 0 };
