@@ -142,8 +142,7 @@ public class Parcel : IDeliverable
             parcelBox.transform.localPosition = Vector3.zero;
             parcelBox.transform.localScale = Vector3.one;
             parcelBox.ChangeLidPosToClosed();
-            // The immediate path raises the animal-hand event, not the panda-hand one.
-            OnGiftInAnimalHand();
+            OnGiftInPandaHand();
         }
     }
 
