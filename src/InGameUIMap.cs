@@ -3,4 +3,15 @@
 /// </summary>
 public class InGameUIMap : InGameUI {
 	public static InGameUIMap inGameUIMap;
+
+	protected override void Awake() {
+		base.Awake();
+		inGameUIMap = this;
+	}
+
+	void OnDestroy() {
+		if (inGameUIMap == this) {
+			inGameUIMap = null;
+		}
+	}
 }
