@@ -13,15 +13,12 @@ namespace UnityEngine {
 		public float floatParameter;
 		public int intParameter;
 		public Object objectReferenceParameter;
-		public SendMessageOptions messageOptions = SendMessageOptions.DontRequireReceiver;
 	}
 
 	public class AnimationClip : Object {
 		List<AnimationEvent> evts = new List<AnimationEvent>();
 		public float length { get; set; }
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; }
 		public bool isLooping => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
 		public AnimationEvent[] events {
 			get { return evts.ToArray(); }
@@ -90,16 +87,11 @@ namespace UnityEngine {
 		public float normalizedTime { get; internal set; }
 		public float length { get; internal set; }
 		public float speed { get; internal set; }
-		public float speedMultiplier => 1f;
 		public bool loop { get; internal set; }
-		public int shortNameHash => name == null ? 0 : Animator.StringToHash(name);
 		public int fullPathHash => name == null ? 0 : Animator.StringToHash(layerName + "." + name);
-		public int nameHash => fullPathHash;
-		public int tagHash => 0;
 		public bool IsName(string n) {
 			return name != null && n != null && (n == name || n == layerName + "." + name);
 		}
-		public bool IsTag(string tag) { return false; }
 	}
 
 	public class Animator : Behaviour, IEngineUpdate {
@@ -118,9 +110,6 @@ namespace UnityEngine {
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public float speed { get; set; } = 1f;
-		public bool applyRootMotion { get; set; }
-		public bool isInitialized => runtimeAnimatorController != null;
-		public int layerCount => layers.Count;
 
 		public static int StringToHash(string name) {
 			unchecked {
@@ -189,8 +178,6 @@ namespace UnityEngine {
 
 		public void StopPlayback() { }
 
-		public bool IsInTransition(int layerIndex) { return false; }
-
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
 			var l = GetLayer(layerIndex);
 			var clip = ClipOf(l.state);
@@ -202,16 +189,11 @@ namespace UnityEngine {
 			};
 		}
 
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
-		public void SetInteger(string name, int value) { ints[name] = value; }
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
-		public void SetTrigger(string name) { bools[name] = true; }
-		public void ResetTrigger(string name) { bools[name] = false; }
 
 		void IEngineUpdate.EngineUpdate(float deltaTime) {
 			var fire = new List<AnimationEvent>();
@@ -274,9 +256,7 @@ namespace UnityEngine {
 			s.time = 0f;
 		}
 
-		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
 		public AnimationClip GetClip(string name) { var s = Find(name); return s != null ? s.clip : null; }
-		public int GetClipCount() { return states.Count; }
 
 		public bool isPlaying { get { foreach (var s in states) if (s.enabled) return true; return false; } }
 

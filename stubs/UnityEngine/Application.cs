@@ -183,18 +183,6 @@ namespace UnityEngine {
 			return Get(key) ?? defaultValue;
 		}
 
-		public static void SetString(string key, string value) {
-			Values[key] = value;
-		}
-
-		public static bool HasKey(string key) {
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key) {
-			Values.Remove(key);
-		}
-
 		public static void Save() {
 			if (EngineLoop.playerPrefsPath != null)
 				File.WriteAllLines(EngineLoop.playerPrefsPath, Values.Select(p => p.Key + "\t" + p.Value));
@@ -223,15 +211,7 @@ namespace UnityEngine {
 			return button == 0 && held && !wasHeld;
 		}
 
-		public static bool GetMouseButtonUp(int button) {
-			return button == 0 && !held && wasHeld;
-		}
-
 		public static bool GetKeyDown(KeyCode key) {
-			return down.Contains(key);
-		}
-
-		public static bool GetKey(KeyCode key) {
 			return down.Contains(key);
 		}
 

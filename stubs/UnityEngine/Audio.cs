@@ -1,6 +1,5 @@
 // Engine stand-in (stubs/UnityEngine): audio — clips and sources that keep their play state and time; no sound is made.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine {
 	public sealed class AudioClip : Object {
@@ -17,16 +16,14 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour, IEngineUpdate {
 		bool playing, paused;
 		float delay, position, vol = 1f;
-		readonly List<float> oneShots = new List<float>();
 
 		public AudioClip clip { get; set; }
 		public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 
-		public bool isPlaying => (playing || oneShots.Count > 0) && !paused;
+		public bool isPlaying => playing && !paused;
 
 		public float time {
 			get { return position; }
@@ -49,25 +46,16 @@ namespace UnityEngine {
 			this.delay = Math.Max(0f, delay);
 		}
 
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) {
-			if (clip != null && clip.length > 0f) oneShots.Add(clip.length);
-		}
-
 		public void Pause() { if (isPlaying) paused = true; }
-
-		public void UnPause() { paused = false; }
 
 		public void Stop() {
 			playing = paused = false;
 			position = delay = 0f;
-			oneShots.Clear();
 		}
 
 		void IEngineUpdate.EngineUpdate(float deltaTime) {
 			if (paused) return;
 			float step = deltaTime * Math.Abs(pitch);
-			for (int i = oneShots.Count - 1; i >= 0; i--)
-				if ((oneShots[i] -= step) <= 0f) oneShots.RemoveAt(i);
 			if (!playing) return;
 			if (clip == null) { Stop(); return; }
 			if (delay > 0f) {

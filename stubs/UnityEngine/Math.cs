@@ -120,13 +120,6 @@ namespace UnityEngine {
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
 
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta) {
-			Vector3 to = target - current;
-			float dist = to.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f) return target;
-			return current + to / dist * maxDistanceDelta;
-		}
-
 		// Turns the direction by angle and blends the length linearly; t is clamped to 0..1.
 		public static Vector3 Slerp(Vector3 a, Vector3 b, float t) {
 			t = Mathf.Clamp01(t);

@@ -258,14 +258,6 @@ namespace UnityEngine {
 		public static GameObject FindGameObjectWithTag(string tag) {
 			return EngineLoop.objects.FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
 		}
-
-		public static GameObject FindWithTag(string tag) {
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			return EngineLoop.objects.Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
-		}
 	}
 
 	public class Component : Object {
@@ -404,10 +396,6 @@ namespace UnityEngine {
 		public bool IsInvoking() {
 			return invokes.Count > 0;
 		}
-
-		public static void print(object message) {
-			Debug.Log(message);
-		}
 	}
 
 	// Engine messages found by name on the runtime type, at any access level, the most-derived declaration first.
@@ -427,10 +415,6 @@ namespace UnityEngine {
 			}
 			cache[key] = found;
 			return found;
-		}
-
-		internal static bool Has(Component c, string name) {
-			return Find(c.GetType(), name, false) != null;
 		}
 
 		// Calls the message and returns what it returned; an IEnumerator returned by an engine message runs as a coroutine.

@@ -18,9 +18,7 @@ namespace UnityEngine {
 		public float time { get; set; }
 
 		public bool isPlaying => playing && !paused;
-		public bool isPaused => paused;
 		public bool isStopped => !playing && !paused;
-		public int particleCount => lives.Count;
 
 		void Awake() {
 			if (playOnAwake && !playing) Play(false);
@@ -47,11 +45,6 @@ namespace UnityEngine {
 
 		public void Clear(bool withChildren = true) {
 			foreach (var ps in Systems(withChildren)) ps.lives.Clear();
-		}
-
-		public bool IsAlive(bool withChildren = true) {
-			foreach (var ps in Systems(withChildren)) if (ps.playing || ps.lives.Count > 0) return true;
-			return false;
 		}
 
 		public void Emit(int count) {

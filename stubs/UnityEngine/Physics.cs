@@ -77,21 +77,8 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
 	public class Rigidbody : Component {
 		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
-		public float mass { get; set; } = 1f;
-		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
-
-		// Only the instant modes change anything: there is no simulation step to apply a continuous force.
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
-			if (isKinematic) return;
-			if (mode == ForceMode.Impulse) velocity += force / mass;
-			else if (mode == ForceMode.VelocityChange) velocity += force;
-		}
 	}
 
 	public struct RaycastHit {
@@ -108,7 +95,6 @@ namespace UnityEngine {
 		public Vector3 normal { get; set; }
 		public Collider thisCollider { get; set; }
 		public Collider otherCollider { get; set; }
-		public float separation { get; set; }
 
 		public ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider) : this() {
 			this.point = point;
@@ -122,7 +108,6 @@ namespace UnityEngine {
 		public Collider collider { get; set; }
 		public Rigidbody rigidbody { get; set; }
 		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-		public Vector3 relativeVelocity { get; set; }
 		public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
 		public GameObject gameObject => transform != null ? transform.gameObject : null;
 	}
@@ -130,7 +115,6 @@ namespace UnityEngine {
 	public static class Physics {
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
 		public static bool queriesHitTriggers { get; set; } = true;
 
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {

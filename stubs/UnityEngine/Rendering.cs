@@ -10,7 +10,6 @@ namespace UnityEngine {
 	public class Texture : Object {
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public float mipMapBias { get; set; }
 	}
 
 	public class Texture2D : Texture {
@@ -24,8 +23,6 @@ namespace UnityEngine {
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
 		public Shader shader { get; set; }
 
@@ -40,18 +37,10 @@ namespace UnityEngine {
 			floats = new Dictionary<string, float>(source.floats);
 			colors = new Dictionary<string, Color>(source.colors);
 			textures = new Dictionary<string, Texture>(source.textures);
-			offsets = new Dictionary<string, Vector2>(source.offsets);
-			scales = new Dictionary<string, Vector2>(source.scales);
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-
-		public bool HasProperty(string name) {
-			return floats.ContainsKey(name) || colors.ContainsKey(name) || textures.ContainsKey(name);
-		}
 
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
@@ -61,10 +50,6 @@ namespace UnityEngine {
 		public void SetColor(string name, Color value) { colors[name] = value; }
 		public Texture GetTexture(string name) { Texture v; return textures.TryGetValue(name, out v) ? v : null; }
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
-		public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
-		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
-		public Vector2 GetTextureScale(string name) { Vector2 v; return scales.TryGetValue(name, out v) ? v : new Vector2(1f, 1f); }
-		public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
 	}
 
 	public class Renderer : Component {
@@ -127,7 +112,6 @@ namespace UnityEngine {
 	public static class Screen {
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get; set; } = 96f;
 	}
 
 	public class Camera : Behaviour {
@@ -139,15 +123,11 @@ namespace UnityEngine {
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; }
 
 		public float aspect {
 			get { return fixedAspect ?? (Screen.height > 0 ? Screen.width / (float)Screen.height : 1f); }
 			set { fixedAspect = value; }
 		}
-
-		public void ResetAspect() { fixedAspect = null; }
 
 		public int pixelWidth => Screen.width;
 		public int pixelHeight => Screen.height;
@@ -158,10 +138,6 @@ namespace UnityEngine {
 					if (c.enabled && c.CompareTag("MainCamera")) return c;
 				return null;
 			}
-		}
-
-		public static Camera[] allCameras {
-			get { return Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled); }
 		}
 
 		float TanHalf => Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -188,16 +164,8 @@ namespace UnityEngine {
 			return ToWorld(new Vector3(nx * hy * aspect, ny * hy, position.z));
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 position) {
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
-		}
-
 		public Vector3 ScreenToViewportPoint(Vector3 position) {
 			return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 position) {
-			return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
 		}
 
 		public Ray ViewportPointToRay(Vector3 position) {
@@ -214,11 +182,6 @@ namespace UnityEngine {
 	public static class Gizmos {
 		public static Color color { get; set; } = Color.white;
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawRay(Vector3 from, Vector3 direction) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
 	public static class GeometryUtility {

@@ -100,10 +100,6 @@ namespace UnityEngine {
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction) {
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self) {
 			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
 		}
@@ -147,10 +143,6 @@ namespace UnityEngine {
 			get { return parentTransform == null ? this : parentTransform.root; }
 		}
 
-		public int childCount {
-			get { return children.Count; }
-		}
-
 		public Transform GetChild(int index) {
 			return children[index];
 		}
@@ -176,13 +168,6 @@ namespace UnityEngine {
 			for (int i = first; i < names.Length && current != null; i++)
 				current = current.children.Find(c => !c.destroyed && c.name == names[i]);
 			return current;
-		}
-
-		public bool IsChildOf(Transform parent) {
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == parent)
-					return true;
-			return false;
 		}
 
 		public IEnumerator GetEnumerator() {
