@@ -138,8 +138,8 @@ public class BearStateGoingShoveling : BearAnimalState
     }
 
     /// <summary>
-    /// Returns unless waving is open and the state machine is waiting for a wave. canWave is
-    /// cleared so a second request is ignored.
+    /// Returns unless waving is open and the state machine is waiting for a wave, else starts the
+    /// wave by name. canWave is cleared so a second request is ignored.
     /// </summary>
     public override void WaveAtPanda()
     {
@@ -152,6 +152,7 @@ public class BearStateGoingShoveling : BearAnimalState
         {
             pandaTransform = GameObject.FindGameObjectWithTag("Player").transform;
         }
+        StartCoroutine("WaveAtPandaCoroutine");
     }
 
     /// <summary>
