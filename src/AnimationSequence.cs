@@ -42,7 +42,8 @@ public class AnimationSequence : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Queues a clip looped for loopDuration seconds of game time; delay is the crossfade time.
+	/// Queues a clip looped for loopDuration seconds of game time; delay is the crossfade time. An endless
+	/// loop gives way to the next clip queued behind it.
 	/// </summary>
 	public void AddLoopingAnimation(string clipName, float delay = 0f, float loopDuration = float.PositiveInfinity) {
 		queue.Add(new Entry { clipName = clipName, delay = delay, loopDuration = loopDuration });
@@ -103,7 +104,7 @@ public class AnimationSequence : MonoBehaviour {
 				return;
 		} else {
 			entry.time += Time.deltaTime;
-			if (entry.time < entry.loopDuration)
+			if (entry.time < entry.loopDuration && !(float.IsPositiveInfinity(entry.loopDuration) && queue.Count > 1))
 				return;
 		}
 		queue.RemoveAt(0);

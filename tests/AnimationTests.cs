@@ -102,6 +102,20 @@ public class AnimationSequenceTests : EngineTest {
 	}
 
 	[Fact]
+	public void AnEndlessLoopGivesWayToTheClipQueuedBehindIt() {
+		model.Initialize(mouse.modelAnimator);
+		model.AddLoopingAnimation("idle", 0.2f, Mathf.Infinity);
+		model.PlaySequence();
+		EngineLoop.Run(3f);
+		Assert.True(Plays("idle") && model.isRunning);
+		model.AddOnceAnimation("runToIdle", "OnRunToIdleFinished", 0.1f);
+		model.PlaySequence();
+		EngineLoop.Run(0.1f);
+		Assert.True(Plays("runToIdle"));
+		Assert.True(EngineLoop.RunUntil(() => !model.isRunning, 1f));
+	}
+
+	[Fact]
 	public void AOnceClipThenALoopEndWhenBothHavePlayed() {
 		float start = ComeOut();
 		EngineLoop.Run(1.2f);
