@@ -61,11 +61,9 @@ public class HippoShovel : MonoBehaviour
     LeanTween.scale(gameObject, initialScale, .5f);
   }
 
-  /// <summary>
-  /// Does not call Initialize, so it relies on AttachTo or Detach having run first.
-  /// </summary>
   public void Reset ()
   {
+    Initialize();
     myTransform.parent = initialParent;
     myTransform.localPosition = initialPosition;
     myTransform.localRotation = initialRotation;
