@@ -13,6 +13,7 @@ public class AnimationSequence : MonoBehaviour {
 		public float loopDuration;
 		public bool once;
 		public bool started;
+		public bool cut;
 		public float time;
 	}
 
@@ -38,15 +39,25 @@ public class AnimationSequence : MonoBehaviour {
 	/// events reach the scripts. The sequence plays its own layer, once.
 	/// </summary>
 	public void AddOnceAnimation(string clipName, string finishEventName, float clipDelay = 0f, float normalizedTime = 0f, int layer = 0, WrapMode wrapMode = WrapMode.Default) {
+		CutPlayingLoop();
 		queue.Add(new Entry { clipName = clipName, delay = clipDelay, normalizedTime = normalizedTime, once = true });
 	}
 
 	/// <summary>
-	/// Queues a clip looped for loopDuration seconds of game time; delay is the crossfade time. An endless
-	/// loop gives way to the next clip queued behind it.
+	/// Queues a clip looped for loopDuration seconds of game time; delay is the crossfade time.
 	/// </summary>
 	public void AddLoopingAnimation(string clipName, float delay = 0f, float loopDuration = float.PositiveInfinity) {
+		CutPlayingLoop();
 		queue.Add(new Entry { clipName = clipName, delay = delay, loopDuration = loopDuration });
+	}
+
+	/// <summary>
+	/// A loop already playing gives way to a clip queued behind it; loops queued before the sequence plays
+	/// last their duration.
+	/// </summary>
+	void CutPlayingLoop() {
+		if (queue.Count == 1 && queue[0].started && !queue[0].once)
+			queue[0].cut = true;
 	}
 
 	/// <summary>
@@ -104,7 +115,7 @@ public class AnimationSequence : MonoBehaviour {
 				return;
 		} else {
 			entry.time += Time.deltaTime;
-			if (entry.time < entry.loopDuration && !(float.IsPositiveInfinity(entry.loopDuration) && queue.Count > 1))
+			if (entry.time < entry.loopDuration && !entry.cut)
 				return;
 		}
 		queue.RemoveAt(0);

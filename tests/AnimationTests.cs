@@ -102,7 +102,7 @@ public class AnimationSequenceTests : EngineTest {
 	}
 
 	[Fact]
-	public void AnEndlessLoopGivesWayToTheClipQueuedBehindIt() {
+	public void APlayingLoopGivesWayToTheClipQueuedBehindIt() {
 		model.Initialize(mouse.modelAnimator);
 		model.AddLoopingAnimation("idle", 0.2f, Mathf.Infinity);
 		model.PlaySequence();
