@@ -50,12 +50,15 @@ public class LevelsTests : EngineTest {
 			Assert.Equal("PromoPage", Application.loadedLevelName);
 
 			Assert.Equal("", connector.GetOtherFlurryKey());
+			DPDeploy.BuildChecker.plan = "AndroidHuawei";
+			Assert.Equal("YOUR_HUAWEI_FLURRY_KEY", connector.GetOtherFlurryKey());
 			bool testMode = false;
 			connector.OnEnableTestMode += () => testMode = true;
 			connector.EnableTestMode();
 			Assert.True(testMode);
 		} finally {
 			EngineLoop.playerPrefsPath = null;
+			DPDeploy.BuildChecker.plan = string.Empty;
 			File.Delete(prefs);
 			Restart();
 		}
