@@ -179,10 +179,6 @@ public class LeanTween : MonoBehaviour {
 		return Add(gameObject, () => t.localEulerAngles, v => t.localEulerAngles = v, to, time, optional);
 	}
 
-	public static int rotateZ(GameObject gameObject, float to, float time) {
-		return rotateZ(gameObject, to, time, null);
-	}
-
 	/// <summary>
 	/// Turns about the local Z axis to the angle to.
 	/// </summary>

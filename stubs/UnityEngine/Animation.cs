@@ -20,10 +20,6 @@ namespace UnityEngine {
 		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public bool isLooping => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
-		public AnimationEvent[] events {
-			get { return evts.ToArray(); }
-			set { evts = (value ?? new AnimationEvent[0]).OrderBy(e => e.time).ToList(); }
-		}
 		public void AddEvent(AnimationEvent evt) {
 			int i = evts.Count;
 			while (i > 0 && evts[i - 1].time > evt.time) i--;
@@ -102,7 +98,6 @@ namespace UnityEngine {
 			public bool fresh;
 		}
 
-		static readonly Dictionary<int, string> hashNames = new Dictionary<int, string>();
 		readonly List<Layer> layers = new List<Layer> { new Layer() };
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<string, int> ints = new Dictionary<string, int>();
@@ -116,7 +111,6 @@ namespace UnityEngine {
 				uint h = 2166136261;
 				foreach (char c in name ?? "") { h ^= c; h *= 16777619; }
 				int r = (int)h;
-				lock (hashNames) hashNames[r] = name;
 				return r;
 			}
 		}
@@ -162,18 +156,8 @@ namespace UnityEngine {
 			l.fresh = true;
 		}
 
-		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) {
-			string n;
-			lock (hashNames) hashNames.TryGetValue(stateNameHash, out n);
-			Play(n ?? stateNameHash.ToString(), layer, normalizedTime);
-		}
-
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) {
 			Play(stateName, layer, normalizedTime);
-		}
-
-		public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) {
-			Play(stateNameHash, layer, normalizedTime);
 		}
 
 		public void StopPlayback() { }
@@ -190,7 +174,6 @@ namespace UnityEngine {
 		}
 
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-		public void SetFloat(string name, float value) { floats[name] = value; }
 		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
@@ -218,30 +201,17 @@ namespace UnityEngine {
 		public AnimationClip clip { get; internal set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
-		public float weight { get; set; } = 1f;
 		public bool enabled { get; set; }
-		public int layer { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public float length => clip != null ? clip.length : 0f;
-		public float normalizedTime {
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 		internal bool fresh;
 	}
 
 	public class Animation : Behaviour, IEngineUpdate {
 		readonly List<AnimationState> states = new List<AnimationState>();
-		WrapMode mode;
 
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
-		public WrapMode wrapMode {
-			get { return mode; }
-			set { mode = value; foreach (var s in states) s.wrapMode = value; }
-		}
-
-		public AnimationState this[string name] { get { return Find(name); } }
 
 		AnimationState Find(string name) {
 			foreach (var s in states) if (s.name == name) return s;
@@ -252,7 +222,7 @@ namespace UnityEngine {
 			var s = Find(newName);
 			if (s == null) { s = new AnimationState { name = newName }; states.Add(s); }
 			s.clip = clip;
-			s.wrapMode = clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : mode;
+			s.wrapMode = clip != null ? clip.wrapMode : WrapMode.Default;
 			s.time = 0f;
 		}
 
@@ -285,9 +255,6 @@ namespace UnityEngine {
 		public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
 
 		public void Stop() { foreach (var s in states) { s.enabled = false; s.time = 0f; } }
-		public void Stop(string name) { var s = Find(name); if (s != null) { s.enabled = false; s.time = 0f; } }
-		public void Rewind() { foreach (var s in states) s.time = 0f; }
-		public void Rewind(string name) { var s = Find(name); if (s != null) s.time = 0f; }
 
 		void IEngineUpdate.EngineUpdate(float deltaTime) {
 			var fire = new List<AnimationEvent>();

@@ -60,10 +60,6 @@ namespace UnityEngine {
 		public static float realtimeSinceStartup {
 			get { return EngineLoop.time; }
 		}
-
-		public static int frameCount {
-			get { return EngineLoop.frameCount; }
-		}
 	}
 
 	public static class Debug {
@@ -112,10 +108,6 @@ namespace UnityEngine {
 					return loaded;
 			}
 			return null;
-		}
-
-		public static T Load<T>(string path) where T : Object {
-			return (T)Load(path, typeof(T));
 		}
 
 		static AudioClip LoadWave(string file) {
@@ -168,19 +160,6 @@ namespace UnityEngine {
 
 		public static void SetInt(string key, int value) {
 			Values[key] = value.ToString(CultureInfo.InvariantCulture);
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f) {
-			float value;
-			return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value) {
-			Values[key] = value.ToString("R", CultureInfo.InvariantCulture);
-		}
-
-		public static string GetString(string key, string defaultValue = "") {
-			return Get(key) ?? defaultValue;
 		}
 
 		public static void Save() {

@@ -40,10 +40,6 @@ namespace UnityEngine {
 
 	public class AsyncOperation : YieldInstruction {
 		public bool isDone { get; internal set; }
-
-		public float progress {
-			get { return isDone ? 1f : 0f; }
-		}
 	}
 
 	public static class EngineLoop {

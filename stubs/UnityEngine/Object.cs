@@ -31,28 +31,8 @@ namespace UnityEngine {
 			return (T)Clone.Of(original, null, false, null);
 		}
 
-		public static Object Instantiate(Object original) {
-			return Clone.Of(original, null, false, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			return Clone.Of(original, null, false, Tuple.Create(position, rotation));
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-			return (T)Clone.Of(original, null, false, Tuple.Create(position, rotation));
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object {
-			return (T)Clone.Of(original, parent, false, null);
-		}
-
 		public static T FindObjectOfType<T>() where T : Object {
 			return FindObjectsOfType<T>().FirstOrDefault();
-		}
-
-		public static Object FindObjectOfType(Type type) {
-			return FindObjectsOfType(type).FirstOrDefault();
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object {
@@ -134,10 +114,6 @@ namespace UnityEngine {
 			get { return (Transform)components[0]; }
 		}
 
-		public GameObject gameObject {
-			get { return this; }
-		}
-
 		public bool activeSelf {
 			get { return active; }
 		}
@@ -158,19 +134,14 @@ namespace UnityEngine {
 			EngineLoop.Refresh(this);
 		}
 
-		public bool CompareTag(string tag) {
-			return this.tag == tag;
-		}
-
 		public T AddComponent<T>() where T : Component {
 			return (T)AddComponent(typeof(T));
 		}
 
 		public Component AddComponent(Type type) {
 			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type required in new[] { require.m_Type0, require.m_Type1 })
-					if (required != null && GetComponent(required) == null)
-						AddComponent(required);
+				if (require.m_Type0 != null && GetComponent(require.m_Type0) == null)
+					AddComponent(require.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.owner = this;
 			components.Add(c);
@@ -230,20 +201,6 @@ namespace UnityEngine {
 			SendMessage(methodName, null, options);
 		}
 
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			List<GameObject> targets = new List<GameObject>();
-			for (Transform t = transform; t != null; t = t.parent)
-				targets.Add(t.gameObject);
-			if (!Messages.Send(targets, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			List<GameObject> targets = transform.GetComponentsInChildren<Transform>().Select(t => t.gameObject).ToList();
-			if (!Messages.Send(targets, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
 		public static GameObject Find(string name) {
 			foreach (GameObject go in EngineLoop.objects.ToArray()) {
 				if (!go.activeInHierarchy)
@@ -290,10 +247,6 @@ namespace UnityEngine {
 			return owner.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type) {
-			return owner.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>() {
 			return owner.GetComponents<T>();
 		}
@@ -312,18 +265,6 @@ namespace UnityEngine {
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			owner.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options) {
-			owner.SendMessage(methodName, null, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			owner.SendMessageUpwards(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			owner.BroadcastMessage(methodName, value, options);
 		}
 	}
 
@@ -365,14 +306,6 @@ namespace UnityEngine {
 			EngineLoop.StopCoroutines(c => c.owner == this && c.methodName == methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine) {
-			EngineLoop.StopCoroutines(c => c.owner == this && c.routine == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine) {
-			EngineLoop.StopCoroutines(c => c == routine);
-		}
-
 		public void StopAllCoroutines() {
 			EngineLoop.StopCoroutines(c => c.owner == this);
 		}
@@ -391,10 +324,6 @@ namespace UnityEngine {
 
 		public bool IsInvoking(string methodName) {
 			return invokes.Any(i => i.Key == methodName);
-		}
-
-		public bool IsInvoking() {
-			return invokes.Count > 0;
 		}
 	}
 
@@ -472,15 +401,9 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute {
 		public Type m_Type0;
-		public Type m_Type1;
 
 		public RequireComponent(Type requiredComponent) {
 			m_Type0 = requiredComponent;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) {
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
 		}
 	}
 }

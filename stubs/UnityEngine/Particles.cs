@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public class ParticleSystem : Component, IEngineUpdate {
 		readonly List<float> lives = new List<float>();
-		bool playing, paused;
+		bool playing;
 		float emitted;
 
 		public float duration { get; set; } = 5f;
@@ -17,8 +17,7 @@ namespace UnityEngine {
 		public float playbackSpeed { get; set; } = 1f;
 		public float time { get; set; }
 
-		public bool isPlaying => playing && !paused;
-		public bool isStopped => !playing && !paused;
+		public bool isPlaying => playing;
 
 		void Awake() {
 			if (playOnAwake && !playing) Play(false);
@@ -29,22 +28,12 @@ namespace UnityEngine {
 		}
 
 		public void Play(bool withChildren = true) {
-			foreach (var ps in Systems(withChildren)) {
-				if (ps.paused) ps.paused = false;
-				else if (!ps.playing) { ps.playing = true; ps.time = 0f; ps.emitted = 0f; }
-			}
+			foreach (var ps in Systems(withChildren))
+				if (!ps.playing) { ps.playing = true; ps.time = 0f; ps.emitted = 0f; }
 		}
 
 		public void Stop(bool withChildren = true) {
-			foreach (var ps in Systems(withChildren)) { ps.playing = ps.paused = false; ps.time = 0f; }
-		}
-
-		public void Pause(bool withChildren = true) {
-			foreach (var ps in Systems(withChildren)) if (ps.playing) ps.paused = true;
-		}
-
-		public void Clear(bool withChildren = true) {
-			foreach (var ps in Systems(withChildren)) ps.lives.Clear();
+			foreach (var ps in Systems(withChildren)) { ps.playing = false; ps.time = 0f; }
 		}
 
 		public void Emit(int count) {
@@ -52,7 +41,6 @@ namespace UnityEngine {
 		}
 
 		void IEngineUpdate.EngineUpdate(float deltaTime) {
-			if (paused) return;
 			float dt = deltaTime * playbackSpeed;
 			for (int i = lives.Count - 1; i >= 0; i--)
 				if ((lives[i] -= dt) <= 0f) lives.RemoveAt(i);

@@ -7,10 +7,6 @@ namespace UnityEngine {
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 
-		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-
-		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
 			hitInfo = new RaycastHit();
 			float distance;
@@ -32,20 +28,6 @@ namespace UnityEngine {
 		public Vector3 size { get; set; } = Vector3.one;
 
 		static float At(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
-
-		public override Bounds bounds {
-			get {
-				Vector3 half = size * 0.5f, lo = Vector3.zero, hi = Vector3.zero;
-				for (int i = 0; i < 8; i++) {
-					Vector3 corner = transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -half.x : half.x,
-						(i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z));
-					if (i == 0) { lo = hi = corner; continue; }
-					lo = new Vector3(Math.Min(lo.x, corner.x), Math.Min(lo.y, corner.y), Math.Min(lo.z, corner.z));
-					hi = new Vector3(Math.Max(hi.x, corner.x), Math.Max(hi.y, corner.y), Math.Max(hi.z, corner.z));
-				}
-				return new Bounds((lo + hi) * 0.5f, hi - lo);
-			}
-		}
 
 		// The ray in the box's local space (scale included), so the ray parameter stays the world distance.
 		internal override bool Hit(Ray ray, float maxDistance, out float distance, out Vector3 normal) {
@@ -87,7 +69,6 @@ namespace UnityEngine {
 		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform => collider != null ? collider.transform : null;
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
 
 	public struct ContactPoint {
@@ -134,20 +115,6 @@ namespace UnityEngine {
 			foreach (RaycastHit hit in RaycastAll(ray, maxDistance, layerMask))
 				if (!found || hit.distance < hitInfo.distance) { hitInfo = hit; found = true; }
 			return found;
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
-			RaycastHit hit;
-			return Raycast(ray, out hit, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
-			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
 		}
 	}
 }

@@ -21,7 +21,6 @@ namespace UnityEngine {
 
 	public class Material : Object {
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
 		public Shader shader { get; set; }
@@ -35,19 +34,13 @@ namespace UnityEngine {
 			name = source.name;
 			shader = source.shader;
 			floats = new Dictionary<string, float>(source.floats);
-			colors = new Dictionary<string, Color>(source.colors);
 			textures = new Dictionary<string, Texture>(source.textures);
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public int GetInt(string name) { return (int)GetFloat(name); }
-		public void SetInt(string name, int value) { SetFloat(name, value); }
-		public Color GetColor(string name) { Color v; return colors.TryGetValue(name, out v) ? v : new Color(0f, 0f, 0f, 0f); }
-		public void SetColor(string name, Color value) { colors[name] = value; }
 		public Texture GetTexture(string name) { Texture v; return textures.TryGetValue(name, out v) ? v : null; }
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
 	}
@@ -122,7 +115,6 @@ namespace UnityEngine {
 		public float farClipPlane { get; set; } = 1000f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public float depth { get; set; }
 
 		public float aspect {
 			get { return fixedAspect ?? (Screen.height > 0 ? Screen.width / (float)Screen.height : 1f); }

@@ -104,10 +104,6 @@ namespace UnityEngine {
 			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
 		}
 
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) {
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) {
 			Quaternion turn = Quaternion.Euler(eulers);
 			if (relativeTo == Space.Self)
@@ -123,10 +119,6 @@ namespace UnityEngine {
 		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) {
 			Quaternion turn = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis);
 			rotation = turn * rotation;
-		}
-
-		public void LookAt(Vector3 worldPosition) {
-			LookAt(worldPosition, Vector3.up);
 		}
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
