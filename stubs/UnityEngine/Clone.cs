@@ -10,7 +10,7 @@ namespace UnityEngine {
 	internal static class Clone {
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Of(Object original, Transform parent, bool worldPositionStays, Tuple<Vector3, Quaternion> pose) {
+		internal static Object Of(Object original) {
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject copy = Tree(source, map);
@@ -18,17 +18,9 @@ namespace UnityEngine {
 				if (pair.Key is Component)
 					CopyFields(pair.Key, pair.Value, map, 0);
 			Transform t = copy.transform;
-			if (parent != null) {
-				t.Attach(parent);
-			} else if (pose != null) {
-				t.localPosition = pose.Item1;
-				t.localRotation = pose.Item2;
-				t.localScale = source.transform.lossyScale;
-			} else {
-				t.localPosition = source.transform.position;
-				t.localRotation = source.transform.rotation;
-				t.localScale = source.transform.lossyScale;
-			}
+			t.localPosition = source.transform.position;
+			t.localRotation = source.transform.rotation;
+			t.localScale = source.transform.lossyScale;
 			copy.name = source.name + "(Clone)";
 			EngineLoop.Refresh(copy);
 			return (Object)map[original];

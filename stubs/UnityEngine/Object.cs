@@ -28,7 +28,7 @@ namespace UnityEngine {
 		}
 
 		public static T Instantiate<T>(T original) where T : Object {
-			return (T)Clone.Of(original, null, false, null);
+			return (T)Clone.Of(original);
 		}
 
 		public static T FindObjectOfType<T>() where T : Object {
