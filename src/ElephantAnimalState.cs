@@ -88,6 +88,8 @@ public class ElephantAnimalState : AnimalState {
 	}
 
 	public override void PauseAnimations() {
+		modelAnimationSequence.Pause();
+		pathAnimationSequence.Pause();
 		modelAnimator.speed = 0;
 		pathAnimator.speed = 0;
 		if (IsInvoking("StopWaveAtPanda")) {
@@ -97,6 +99,8 @@ public class ElephantAnimalState : AnimalState {
 	}
 
 	public override void PlayAnimations() {
+		modelAnimationSequence.Resume();
+		pathAnimationSequence.Resume();
 		modelAnimator.speed = 1;
 		pathAnimator.speed = 1;
 		if (isInvokingStopWave) {
