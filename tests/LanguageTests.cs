@@ -70,7 +70,7 @@ public class OBBDownloaderSceneTests : EngineTest, IDisposable {
 	void Screen(string testMode) {
 		EngineLoop.Reset();
 		LanguageManager.Load(SystemLanguage.English);
-		EngineLoop.RegisterScene("Intro", () => { });
+		EngineLoop.RegisterScene("intro", () => { });
 		OBBDownloader downloader = Make<OBBDownloader>("downloader");
 		Set(downloader, "testMode", testMode);
 		downloader.setManuallyVersionCode = true;
@@ -80,7 +80,7 @@ public class OBBDownloaderSceneTests : EngineTest, IDisposable {
 		OBBDownloaderScene scene = Make<OBBDownloaderScene>("screen");
 		Set(scene, "obbDownloader", downloader);
 		Set(scene, "obbSnippet", snippet);
-		Set(scene, "sceneToStart", "Intro");
+		Set(scene, "sceneToStart", "intro");
 		EngineLoop.Step();
 	}
 
@@ -100,20 +100,20 @@ public class OBBDownloaderSceneTests : EngineTest, IDisposable {
 		Assert.Equal("", Application.loadedLevelName);
 		File.WriteAllText(Path.Combine(GooglePlayDownloader.externalStoragePath, "main.7.com.example.postman.obb"), "");
 		Screen("OtherPlatform");
-		Assert.Equal("Intro", Application.loadedLevelName);
+		Assert.Equal("intro", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void InTheEditorTheTestModesPlayOut() {
 		EngineLoop.isEditor = true;
 		Screen("OBBPresent");
-		Assert.Equal("Intro", Application.loadedLevelName);
+		Assert.Equal("intro", Application.loadedLevelName);
 		Screen("OBBDownload");
 		Assert.Equal(Downloading, snippet.text);
 		EngineLoop.Run(2.9f);
 		Assert.Equal("", Application.loadedLevelName);
 		EngineLoop.Run(0.2f);
-		Assert.Equal("Intro", Application.loadedLevelName);
+		Assert.Equal("intro", Application.loadedLevelName);
 		Screen("NoSDCard");
 		Assert.Equal(NoStorage, snippet.text);
 		EngineLoop.Run(4f);
