@@ -1,37 +1,11 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// A random pool whose remaining items the owner edits: GetAny takes its pick out of the pool,
 /// and the owner puts items back or takes them out.
 /// </summary>
-public class CustomRandomList<T> {
-	List<T> source;
-	List<T> remaining;
-
-	/// <summary>
-	/// The source list is kept, not copied; the pool starts with all of its items.
-	/// </summary>
-	public CustomRandomList(List<T> source) {
-		this.source = source;
-		remaining = new List<T>(source);
-	}
-
-	/// <summary>
-	/// Draws from the remaining pool and removes the pick. An empty pool is first refilled from
-	/// the source; with an empty source this returns default(T).
-	/// </summary>
-	public T GetAny() {
-		if (remaining.Count == 0) {
-			remaining.AddRange(source);
-		}
-		if (remaining.Count == 0) {
-			return default(T);
-		}
-		int index = Random.Range(0, remaining.Count);
-		T item = remaining[index];
-		remaining.RemoveAt(index);
-		return item;
+public class CustomRandomList<T> : RandomList<T> {
+	public CustomRandomList(List<T> source) : base(source) {
 	}
 
 	public List<T> GetRemaining() {

@@ -6,8 +6,8 @@ using UnityEngine;
 /// starts with all of them.
 /// </summary>
 public class RandomList<T> {
-	List<T> source;
-	List<T> remaining;
+	protected List<T> source;
+	protected List<T> remaining;
 
 	/// <summary>
 	/// The list is kept, not copied: items added to it later join the next round.

@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public string stringParameter = "";
 		public float floatParameter;
 		public int intParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public class AnimationClip : Object {
@@ -72,7 +71,6 @@ namespace UnityEngine {
 				if (!string.IsNullOrEmpty(e.stringParameter)) arg = e.stringParameter;
 				else if (e.floatParameter != 0f) arg = e.floatParameter;
 				else if (e.intParameter != 0) arg = e.intParameter;
-				else if (e.objectReferenceParameter != null) arg = e.objectReferenceParameter;
 				go.SendMessage(e.functionName, arg, SendMessageOptions.DontRequireReceiver);
 			}
 		}
@@ -82,7 +80,6 @@ namespace UnityEngine {
 		internal string name, layerName;
 		public float normalizedTime { get; internal set; }
 		public float length { get; internal set; }
-		public float speed { get; internal set; }
 		public bool loop { get; internal set; }
 		public int fullPathHash => name == null ? 0 : Animator.StringToHash(layerName + "." + name);
 		public bool IsName(string n) {
@@ -99,8 +96,6 @@ namespace UnityEngine {
 		}
 
 		readonly List<Layer> layers = new List<Layer> { new Layer() };
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -169,12 +164,13 @@ namespace UnityEngine {
 			return new AnimatorStateInfo {
 				name = l.state, layerName = GetLayerName(layerIndex < 0 ? 0 : layerIndex),
 				length = len, normalizedTime = len > 0f ? l.time / len : 0f,
-				speed = 1f, loop = clip != null && clip.isLooping
+				loop = clip != null && clip.isLooping
 			};
 		}
 
-		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
+		// No parameter of these kinds is ever set, so they read 0 as an unset one does.
+		public float GetFloat(string name) { return 0f; }
+		public int GetInteger(string name) { return 0; }
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
 

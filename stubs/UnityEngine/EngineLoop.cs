@@ -29,7 +29,6 @@ namespace UnityEngine {
 
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
 		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitFor;
@@ -213,7 +212,7 @@ namespace UnityEngine {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner, methodName = methodName };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Advance(c);

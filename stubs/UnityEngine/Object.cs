@@ -193,7 +193,7 @@ namespace UnityEngine {
 		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			if (!Messages.Send(new[] { this }, methodName, value) && options == SendMessageOptions.RequireReceiver)
+			if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
@@ -346,7 +346,7 @@ namespace UnityEngine {
 			return found;
 		}
 
-		// Calls the message and returns what it returned; an IEnumerator returned by an engine message runs as a coroutine.
+		// Calls the message and returns what it returned.
 		internal static object Call(Component c, string name, object value = null) {
 			MethodInfo method = Find(c.GetType(), name, value != null);
 			if (method == null)
@@ -362,26 +362,21 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void Run(Component c, string name) {
-			IEnumerator routine = Call(c, name) as IEnumerator;
+		// An IEnumerator returned by an engine message runs as a coroutine.
+		internal static void Run(Component c, string name, object value = null) {
+			IEnumerator routine = Call(c, name, value) as IEnumerator;
 			if (routine != null && c is MonoBehaviour && !c.destroyed)
 				EngineLoop.StartCoroutine((MonoBehaviour)c, routine, null);
 		}
 
-		internal static bool Send(IEnumerable<GameObject> targets, string name, object value) {
+		internal static bool Send(GameObject go, string name, object value) {
 			bool received = false;
-			foreach (GameObject go in targets) {
-				if (!go.activeInHierarchy)
-					continue;
-				foreach (Component c in go.components.ToArray()) {
-					if (!(c is MonoBehaviour) || c.destroyed || Find(c.GetType(), name, value != null) == null)
-						continue;
-					received = true;
-					IEnumerator routine = Call(c, name, value) as IEnumerator;
-					if (routine != null)
-						EngineLoop.StartCoroutine((MonoBehaviour)c, routine, null);
-				}
-			}
+			if (go.activeInHierarchy)
+				foreach (Component c in go.components.ToArray())
+					if (c is MonoBehaviour && !c.destroyed && Find(c.GetType(), name, value != null) != null) {
+						received = true;
+						Run(c, name, value);
+					}
 			return received;
 		}
 	}
