@@ -69,7 +69,9 @@ public class OBBDownloaderSceneTests : EngineTest, IDisposable {
 
 	void Screen(string testMode) {
 		EngineLoop.Reset();
-		LanguageManager.Load(SystemLanguage.English);
+		// As in a fresh run, no language is loaded: the screen's snippet loads the device's own.
+		typeof(LanguageManager).GetField("lookup", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(LanguageManager).GetField("currentLanguage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, default(SystemLanguage));
 		EngineLoop.RegisterScene("intro", () => { });
 		OBBDownloader downloader = Make<OBBDownloader>("downloader");
 		Set(downloader, "testMode", testMode);

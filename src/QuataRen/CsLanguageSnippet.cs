@@ -13,10 +13,11 @@ namespace QuataRen {
 		public string text { get; private set; }
 
 		/// <summary>
-		/// Shows the snippet with this id.
+		/// Shows the snippet with this id in the device's language, loading it first.
 		/// </summary>
 		public void SetSnippet(string snippetId) {
 			this.snippetId = snippetId;
+			LanguageManager.Load(Application.systemLanguage);
 			LanguageManager.AddListener(Refresh);
 			Refresh();
 		}

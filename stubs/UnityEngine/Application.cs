@@ -21,6 +21,17 @@ namespace UnityEngine {
 			get { return EngineLoop.isEditor; }
 		}
 
+		/// <summary>
+		/// The machine's UI language by its English name, or Unknown where no SystemLanguage has that name.
+		/// </summary>
+		public static SystemLanguage systemLanguage {
+			get {
+				SystemLanguage language;
+				string name = CultureInfo.CurrentUICulture.EnglishName.Split(" (")[0];
+				return Enum.TryParse(name, out language) && Enum.IsDefined(language) ? language : SystemLanguage.Unknown;
+			}
+		}
+
 		public static string loadedLevelName {
 			get { return EngineLoop.loadedLevelName; }
 		}
