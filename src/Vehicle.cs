@@ -206,8 +206,8 @@ public class Vehicle : ActivableObject
     }
 
     /// <summary>
-    /// Pausing lengthens the box collider by 1 on z, and ResumeDriving shrinks it by the same
-    /// amount, so the two calls must stay paired.
+    /// Stopping lengthens the box collider by 1 on z, and ResumeDriving shrinks it by the same
+    /// amount only when the vehicle was stopped, so repeated calls do not change it further.
     /// </summary>
     public void PauseDriving()
     {
@@ -215,9 +215,8 @@ public class Vehicle : ActivableObject
         {
             LeanTween.pause(gameObject);
             isStopped = true;
+            myBoxCollider.size = GetComponent<BoxCollider>().size + new Vector3(0f, 0f, 1f);
         }
-
-        myBoxCollider.size = GetComponent<BoxCollider>().size + new Vector3(0f, 0f, 1f);
     }
 
     /// <summary>
@@ -236,11 +235,10 @@ public class Vehicle : ActivableObject
         {
             LeanTween.pause(gameObject);
             isStopped = true;
+            myBoxCollider.size = GetComponent<BoxCollider>().size + new Vector3(0f, 0f, 1f);
         }
 
         myAnimator.speed = 0f;
-
-        myBoxCollider.size = GetComponent<BoxCollider>().size + new Vector3(0f, 0f, 1f);
 
         vehicleAnimalManager.CinematicPause();
 
@@ -290,6 +288,7 @@ public class Vehicle : ActivableObject
         {
             LeanTween.resume(gameObject);
             isStopped = false;
+            myBoxCollider.size = GetComponent<BoxCollider>().size - new Vector3(0f, 0f, 1f);
 
             if(animalDriverType == TypeOfDrivingAnimal.Giraffe)
             {
@@ -304,9 +303,6 @@ public class Vehicle : ActivableObject
         PlayDrivingAnim();
 
         StopAllCoroutines();
-
-        //Reset Collider
-        myBoxCollider.size = GetComponent<BoxCollider>().size - new Vector3(0f, 0f, 1f);
     }
 
     /// <summary>

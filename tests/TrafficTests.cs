@@ -44,7 +44,7 @@ public class TrafficTests : EngineTest {
 	/// <summary>
 	/// The map's parts: camera, player, activation, sound groups, the driver prefab, a path of 10 along z at x.
 	/// </summary>
-	void Build(TypeOfDrivingAnimal type, float x = 0f, float duration = 3f) {
+	void Build(TypeOfDrivingAnimal type, float x = 0f, float duration = 3f, bool startAutomatically = false) {
 		Camera camera = Make<Camera>("camera");
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 0, -10);
@@ -80,6 +80,7 @@ public class TrafficTests : EngineTest {
 		car.animalInCarParent = Make<Transform>("driver seat", car.transform);
 		car.giraffePrefab = car.molePrefab = driver;
 		typeof(Vehicle).GetField("m_Duration", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(car, duration);
+		typeof(Vehicle).GetField("m_StartAutomatically", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(car, startAutomatically);
 		car.gameObject.AddComponent<BoxCollider>();
 		VehicleParticleManager dust = car.gameObject.AddComponent<VehicleParticleManager>();
 		dust.grassParticles = new[] { Make<ParticleSystem>("grass", car.transform) };
@@ -106,6 +107,47 @@ public class TrafficTests : EngineTest {
 		car.SendMessage("OnTriggerExit", player);
 		Assert.True(EngineLoop.RunUntil(() => Z > held + 0.5f, 1f));
 		Assert.True(In(car.myAnimator, "drivingIdle") && In(Driver, "drivingIdle"));
+	}
+
+	[Fact]
+	public void ACarThePlayerLeftDrivesOnWhenThePlayerComesBack() {
+		Build(TypeOfDrivingAnimal.Giraffe);
+		player.transform.position = new Vector3(0, 0, 100);
+		EngineLoop.Run(0.5f);
+		float held = Z;
+		EngineLoop.Run(0.5f);
+		Assert.Equal(held, Z);
+		player.transform.position = Vector3.zero;
+		Assert.True(EngineLoop.RunUntil(() => Z != held, 1f));
+	}
+
+	[Fact]
+	public void AVehicleThatStartsByItselfStartsWithoutAnErrorAndTheMapSwitchesIt() {
+		Build(TypeOfDrivingAnimal.Mole, startAutomatically: true);
+		Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+		Assert.True(EngineLoop.RunUntil(() => Z > 1f, 3f));
+	}
+
+	[Fact]
+	public void TheFrontTriggerIsLongerOnlyWhileTheVehicleIsStopped() {
+		Build(TypeOfDrivingAnimal.Giraffe);
+		BoxCollider front = car.GetComponent<BoxCollider>();
+		Vector3 built = front.size;
+		for (int i = 0; i < 3; i++) {
+			car.SendMessage("OnTriggerEnter", player);
+			EngineLoop.Run(0.2f);
+			Near(built + Vector3.forward, front.size);
+			car.SendMessage("OnTriggerExit", player);
+			EngineLoop.Run(0.2f);
+			Near(built, front.size);
+		}
+		// A cinematic that pauses the stopped vehicle, and the player leaving meanwhile.
+		car.SendMessage("OnTriggerEnter", player);
+		VehicleCinematicManager.instance.DisableVehicles();
+		car.SendMessage("OnTriggerExit", player);
+		VehicleCinematicManager.instance.EnableVehicles();
+		EngineLoop.Run(0.2f);
+		Near(built, front.size);
 	}
 
 	[Fact]

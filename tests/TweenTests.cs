@@ -146,6 +146,9 @@ public class TweenTests : EngineTest {
 		vehicle.enabled = false;
 		EngineLoop.Step();
 		vehicle.GetComponent<VehicleFSM>().ChangeState(VehicleState.stationed);
+		// The exit's task begins on the next frame; the new state enters when it has finished.
+		Assert.Null(vehicle.OnObstacleOutOfRange);
+		EngineLoop.Step();
 		Assert.NotNull(vehicle.OnObstacleOutOfRange);
 		vehicle.GetComponent<VehicleFSM>().ChangeState(VehicleState.inactive);
 		Assert.Null(vehicle.OnObstacleOutOfRange);

@@ -37,7 +37,11 @@ public class Task {
 		runner.StartCoroutine(Run());
 	}
 
+	/// <summary>
+	/// A started task's coroutine begins on the next frame.
+	/// </summary>
 	IEnumerator Run() {
+		yield return null;
 		yield return coroutine;
 		if (Finished != null)
 			Finished(false);
