@@ -71,8 +71,9 @@ public class ActivableObjectManager : MonoBehaviour {
             activableObjectsRegistered.AddRange(activableObjectsWaitingForRegistration);
             activableObjectsWaitingForRegistration.Clear();
 
-            foreach (ActivableObject activableObject in activableObjectsRegistered)
+            for (int i = 0; i < activableObjectsRegistered.Count; i++)
             {
+                ActivableObject activableObject = activableObjectsRegistered[i];
                 // Only a change of state calls Activate or Deactivate, so overrides are not run
                 // again each pass.
                 if (IsDistanceInferior(activableObject.transform.position, referenceObject.position, activableObject.activatingDistance))
@@ -118,7 +119,8 @@ public class ActivableObjectManager : MonoBehaviour {
     {
         if (activableObjectManager)
         {
-            // Unregistering while the coroutine iterates would change the list mid loop.
+            // The coroutine walks the list by index, so a removal while it waits skips at most one
+            // object until the next pass.
             activableObjectManager.activableObjectsRegistered.Remove(activableObject);
         }
     }

@@ -134,6 +134,18 @@ public class ActivableObjectTests : EngineTest {
 		Assert.False(scenery[0].activated);
 		Assert.True(scenery[2].activated);
 	}
+
+	[Fact]
+	public void AnObjectDestroyedWhileAPassWaitsLeavesThePassesGoing() {
+		ActivableObject[] scenery = Scene();
+		EngineLoop.Step();
+		EngineLoop.Step();
+		Object.Destroy(scenery[1].gameObject);
+		EngineLoop.Step();
+		scenery[3].transform.position = Vector3.zero;
+		EngineLoop.Run(0.2f);
+		Assert.True(scenery[3].activated);
+	}
 }
 
 public class BirdWalkPointsTests : EngineTest {

@@ -262,7 +262,7 @@ public class SceneryTests : MapTest {
 	}
 
 	[Fact]
-	public void TheTowerBellRingsAfterEnoughApproachesAndNotWhileRinging() {
+	public void TheTowerBellRingsAfterEnoughApproachesWithin40DegreesAndNotWhileRinging() {
 		TowerBellManager bell = Make<TowerBellManager>("bell");
 		bell.numberOfBellRingsEachTime = 1;
 		bell.lenghtOfTheBellSound = 1;
@@ -277,7 +277,7 @@ public class SceneryTests : MapTest {
 		Assert.True(swinging());
 		bell.ActivateObject();
 		bell.ActivateObject();
-		EngineLoop.Run(1.3f);
+		Assert.False(EngineLoop.RunUntil(() => Quaternion.Angle(bell.transform.localRotation, Quaternion.identity) > 40.5f, 1.3f));
 		Assert.False(swinging());
 		bell.ActivateObject();
 		EngineLoop.Run(0.3f);

@@ -167,24 +167,39 @@ public class LeanTween : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Turns to the world euler angles, each angle tweened as a number (3600 about Z turns ten times).
+	/// Turns to the world euler angles, each angle to the target or the target a turn less or more,
+	/// whichever is nearest the start (-40 to 40 swings through 0; 3600 about Z from 0 turns nine times).
 	/// </summary>
 	public static int rotate(GameObject gameObject, Vector3 to, float time, Hashtable optional) {
 		Transform t = gameObject.transform;
-		return Add(gameObject, () => t.eulerAngles, v => t.eulerAngles = v, to, time, optional);
+		return Add(gameObject, () => Nearest(t.eulerAngles, to), v => t.eulerAngles = v, to, time, optional);
 	}
 
 	public static int rotateLocal(GameObject gameObject, Vector3 to, float time, Hashtable optional) {
 		Transform t = gameObject.transform;
-		return Add(gameObject, () => t.localEulerAngles, v => t.localEulerAngles = v, to, time, optional);
+		return Add(gameObject, () => Nearest(t.localEulerAngles, to), v => t.localEulerAngles = v, to, time, optional);
 	}
 
 	/// <summary>
-	/// Turns about the local Z axis to the angle to.
+	/// The start angles, each a turn more or less where that is nearer the target: the same turning
+	/// as to the target or the target a turn less or more, whichever is nearest the start.
+	/// </summary>
+	static Vector3 Nearest(Vector3 from, Vector3 to) {
+		return new Vector3(Nearest(from.x, to.x), Nearest(from.y, to.y), Nearest(from.z, to.z));
+	}
+
+	static float Nearest(float from, float to) {
+		float turned = to > from ? from + 360f : from - 360f;
+		return Mathf.Abs(to - turned) < Mathf.Abs(to - from) ? turned : from;
+	}
+
+	/// <summary>
+	/// Turns about the local Z axis to the angle to, tweened as a number (1432 from 0 turns four times).
 	/// </summary>
 	public static int rotateZ(GameObject gameObject, float to, float time, Hashtable optional) {
-		Vector3 angles = gameObject.transform.localEulerAngles;
-		return rotateLocal(gameObject, new Vector3(angles.x, angles.y, to), time, optional);
+		Transform t = gameObject.transform;
+		Vector3 angles = t.localEulerAngles;
+		return Add(gameObject, () => t.localEulerAngles, v => t.localEulerAngles = v, new Vector3(angles.x, angles.y, to), time, optional);
 	}
 
 	public static int scale(GameObject gameObject, Vector3 to, float time) {
