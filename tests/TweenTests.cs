@@ -112,7 +112,7 @@ public class TweenTests : EngineTest {
 		Near(Vector3.right, pig.transform.forward);
 		Assert.True(pig.transform.position.x > 0.5f && pig.transform.position.z == 4f);
 		EngineLoop.Run(0.53f);
-		Assert.InRange(pig.transform.eulerAngles.y, 160f, 230f);
+		Assert.InRange(pig.transform.eulerAngles.y, 0f, 30f);
 		EngineLoop.Run(0.37f);
 		Near(new Vector3(4, 0, 4), pig.transform.position);
 		Near(new Vector3(0, 300, 0), pig.transform.eulerAngles);
