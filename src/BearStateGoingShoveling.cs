@@ -43,6 +43,7 @@ public class BearStateGoingShoveling : BearAnimalState
 
     IEnumerator StartingState()
     {
+        canWave = false;
         yield return StartCoroutine(RotateTowardsSnowAndGo());
     }
 
@@ -82,13 +83,6 @@ public class BearStateGoingShoveling : BearAnimalState
             yield return null;
         }
 
-        // Waving is allowed once the walk begins. A wave request that came earlier is served here.
-        canWave = true;
-        if (GetComponent<AnimalStateMachine>().waitingOpportunityToWaveAtPanda)
-        {
-            WaveAtPanda();
-        }
-
         // The path starts at the bear, so the move continues from where the turn left it.
         leanTweanPath.pts[0].position = bearTransform.position;
         LeanTweenParams param = new LeanTweenParams();
@@ -96,6 +90,14 @@ public class BearStateGoingShoveling : BearAnimalState
         param.onComplete = "LeanTweanCompletedGoingShoveling";
         param.onCompleteTarget = gameObject;
         LeanTween.move(bearGameObject, leanTweanPath.vec3, leanTweenDuration, param.ToHash());
+
+        // Waving is allowed once the walk begins. A wave request that came earlier is served here,
+        // after the move starts, so the wave pauses it.
+        canWave = true;
+        if (GetComponent<AnimalStateMachine>().waitingOpportunityToWaveAtPanda)
+        {
+            WaveAtPanda();
+        }
     }
 
     /// <summary>

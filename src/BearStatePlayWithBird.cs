@@ -59,8 +59,8 @@ public class BearStatePlayWithBird : BearAnimalState
     }
     
     /// <summary>
-    /// Waves are blocked during this whole routine. Once the whistles end, the bird is sent off,
-    /// and finish is reported after the back-to-tree clip.
+    /// Waves are blocked until a whistle's WaveEnabled event opens them. Once the whistles end, the
+    /// bird is sent off, and finish is reported after the back-to-tree clip.
     /// </summary>
     IEnumerator SingingWithBird()
     {
@@ -257,7 +257,8 @@ public class BearStatePlayWithBird : BearAnimalState
 
     public void WaveEnabled()
     {
-
+        canWave = true;
+        WaveAtPanda();
     }
 
     /// <summary>

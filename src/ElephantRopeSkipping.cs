@@ -50,6 +50,10 @@ public class ElephantRopeSkipping : ElephantAnimalState {
   IEnumerator Skipping ()
   {
     canWave = false;
+    // Must run before the first animation, so DetachRope has the pre-skipping parent and pose.
+    ropeOriginParent = rope.parent;
+    ropeOriginPos = rope.localPosition;
+    ropeOriginRotation = rope.localRotation;
 
     // Rope and model start together; only the model sequence is waited on.
     ropeAnimationSequence.AddOnceAnimation("getRope", "OngetRopeFinished");
@@ -105,22 +109,14 @@ public class ElephantRopeSkipping : ElephantAnimalState {
     SendStateFinishEvent();
   }
 
-  /// <summary>
-  /// Captures the original pose on every attach, so DetachRope restores to whatever the rope had
-  /// just before.
-  /// </summary>
   void AttachRope ()
   {
-    ropeOriginParent = rope.parent;
-    ropeOriginPos = rope.localPosition;
-    ropeOriginRotation = rope.localRotation;
-
     rope.parent = ropePoint;
     rope.localPosition = Vector3.zero;
     rope.localRotation = Quaternion.Euler(Vector3.zero);
   }
   /// <summary>
-  /// Before AttachRope has run, the saved fields are unset.
+  /// Restores the parent and pose that Skipping recorded before its first animation.
   /// </summary>
   void DetachRope ()
   {

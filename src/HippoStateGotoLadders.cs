@@ -27,7 +27,8 @@ public class HippoStateGotoLadders : HippoAnimalState {
     hippoPathAnimationSequence.PlaySequence();
     while (hippoPathAnimationSequence.isRunning) yield return null;
 
-    // Resets so the next state can wave again; WaitingForWaving is not stopped here.
+    // Stops WaitingForWaving and resets, so the next state can wave again.
+    StopWaveAtPanda();
     hasWaved = false;
     SendStateFinishEvent();
   }

@@ -124,8 +124,8 @@ public class AnimalsBearCatCowTests : EngineTest {
 		var bear = Animal<Bear>(AnimalType.Bear);
 		var go = bear.gameObject;
 		string shovel = ":OnShovelInsideSnow:OnShovelThrow:BearShovelingSound";
-		var model = bear.modelAnimator = Anim(bear, "BearChoppingWood BearWhistlingOne:PlaySingingSounds"
-			+ " BearWhistlingTwo:PlaySingingSounds BearPickUpShovel:BearTookShovel BearShovelPutDown:LetShovelAlone BearShovelWave:WaveFinished"
+		var model = bear.modelAnimator = Anim(bear, "BearChoppingWood BearWhistlingOne:PlaySingingSounds:WaveEnabled BearBirdWave:WaveFinished"
+			+ " BearWhistlingTwo:PlaySingingSounds:WaveEnabled BearBirdBackToTree BearPickUpShovel:BearTookShovel BearShovelPutDown:LetShovelAlone BearShovelWave:WaveFinished"
 			+ " BearShovelSnowLeft" + shovel + " BearShovelSnowRight" + shovel);
 		Transform body = At(0, bear), hand = At(1, body), nest = At(-3);
 		var bird = Make<BearBirdAnimManager>("bird", nest);
@@ -144,11 +144,13 @@ public class AnimalsBearCatCowTests : EngineTest {
 		toBird.leanTweenDuration = 1;
 		var withBird = BearState<BearStatePlayWithBird>(bear, bird);
 		withBird.maximumNumberOfAnimations = 1;
+		withBird.bodyToRotate = withBird.bearTransform = body;
 		var toSnow = BearState<BearStateGoingShoveling>(bear, bird);
 		toSnow.leanTweanPath = Path(6, 10);
 		toSnow.bearGameObject = go;
 		toSnow.body = body.gameObject;
 		toSnow.leanTweenDuration = 2;
+		toSnow.leanTweenRotationSpeed = 90;
 		var shoveling = BearState<BearStateShovelingSnow>(bear, bird);
 		shoveling.bearHand = hand;
 		shoveling.shovel = stick;
@@ -171,10 +173,16 @@ public class AnimalsBearCatCowTests : EngineTest {
 		Until(() => S(model) == "BearChoppingWood");
 		Assert.Null(stick.transform.parent);
 		Until(whistling);
+		Wave(bear, () => S(model) == "BearBirdWave");
+		Until(() => S(model) == "BearBirdBackToTree");
+		// waiting as the second walk to the snow starts
+		Wave(bear, () => S(model) == "BearShovelWave");
+		Until(() => stick.transform.parent == hand);
+		Until(whistling);
 		bear.animalStateMachine.InterruptStateMachine();
 		Until(null, 10);
 		Near(nest.position, bird.transform.position);
-		Assert.Equal("bearVoiceSing bearBirdSing bearShoveling", string.Join(" ", seen));
+		Assert.Equal("bearVoiceSing bearBirdSing bearShoveling bearVoiceSing bearVoiceSing bearBirdSing bearShoveling", string.Join(" ", seen));
 	}
 
 	Cat BuildCat() {

@@ -135,7 +135,14 @@ public class AnimalsElephantHippoMonkeyTests : EngineTest {
 		skipping.rope = rope.transform;
 		skipping.ropePoint = Node("point");
 		skipping.ropeAnimator = rope;
+		rope.transform.localPosition = Vector3.one;
 
+		Until(() => Is(model, "pickUpRope"));
+		machine.InterruptStateMachine(); // before AttachRope
+		Assert.Same(root, rope.transform.parent);
+		Near(Vector3.one, rope.transform.localPosition);
+		UnityEngine.Random.InitState(8);
+		machine.StartAtRandomState();
 		Until(() => skipping.rope.parent == skipping.ropePoint);
 		Until(() => Playing("elephantVoiceSkipping"));
 		Assert.True(stand.enableEmission);
@@ -192,8 +199,11 @@ public class AnimalsElephantHippoMonkeyTests : EngineTest {
 		Assert.NotEqual(Quaternion.identity, blender.rotation);
 		Until(() => !Playing("cement_rotating"));
 		Until(() => bricks.All(b => b.transform.parent == b.placementPoint));
+		Until(() => Is(model, "walk"));
+		machine.SendMessage("OnTriggerEnter", panda); // on the way to the ladder
 		Until(() => hammer.parent == hammerPoint);
 		Until(() => hammer.parent == root);
+		Until(() => Is(model, "idlewave", 1)); // going shoveling
 		Until(() => Playing("cement_rotating"));
 		machine.InterruptStateMachine();
 		Assert.True(shovel.parent == root && !Playing("cement_rotating"));
