@@ -154,8 +154,8 @@ public class IntroTests : EngineTest {
 			EngineLoop.Run(pass == 0 ? 1f / 60 : 60f);
 			DateTime now = DateTime.Now.Minute == before.Minute ? before : DateTime.Now;
 			float minutes = now.Hour % 12 * 60 + now.Minute;
-			Assert.Equal(Signed((360 - minutes / 720 * 360) % 360), Signed(hour.localEulerAngles.z), 1);
-			Assert.Equal(Signed((360 - now.Minute * 6) % 360), Signed(minute.localEulerAngles.z), 1);
+			Assert.Equal(0, Signed((720 - minutes / 720 * 360 - hour.localEulerAngles.z) % 360), 1);
+			Assert.Equal(0, Signed((720 - now.Minute * 6 - minute.localEulerAngles.z) % 360), 1);
 			hour.localEulerAngles = minute.localEulerAngles = new Vector3(0, 0, 90);
 		}
 	}
