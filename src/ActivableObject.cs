@@ -36,8 +36,6 @@ public class ActivableObject : MonoBehaviour {
     void OnDrawGizmosSelected()
     {
         Gizmos.color = new Color(1, 0, 0, 0.2f);
-        // Radius is half of activatingDistance, while the manager compares against the full
-        // distance.
-        Gizmos.DrawSphere(transform.position, activatingDistance / 2);
+        Gizmos.DrawSphere(transform.position, activatingDistance);
     }
 }

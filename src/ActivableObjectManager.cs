@@ -122,6 +122,7 @@ public class ActivableObjectManager : MonoBehaviour {
             // The coroutine walks the list by index, so a removal while it waits skips at most one
             // object until the next pass.
             activableObjectManager.activableObjectsRegistered.Remove(activableObject);
+            activableObjectManager.activableObjectsWaitingForRegistration.Remove(activableObject);
         }
     }
 

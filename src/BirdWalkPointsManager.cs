@@ -28,9 +28,10 @@ public class BirdWalkPointsManager : MonoBehaviour
 
     List<Transform> GetWalkPoints()
     {
-        // Includes the manager's own transform as well as every descendant.
         Transform[] allChildren = transform.GetComponentsInChildren<Transform>();
         var walkPointList = new List<Transform>(allChildren);
+        // Only the descendants marked with BirdWalkPoint are walk points.
+        walkPointList.RemoveAll(point => point.GetComponent<BirdWalkPoint>() == null);
         return walkPointList;
     }
 }

@@ -56,6 +56,7 @@ public class MusicPlayer : MonoBehaviour {
             // Going back to the post office selects Village music, not Postoffice.
             currentType = MusicType.Village;
             PlayMuisc();
+            StopBirdSounds();
         }
     }
 

@@ -138,7 +138,7 @@ public class Parcel : IDeliverable
             // values.
             parcelBox.transform.parent = null;
             parcelBox.transform.parent = pandaInCinematic.pandaHand;
-            parcelBox.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            parcelBox.transform.localRotation = Quaternion.identity;
             parcelBox.transform.localPosition = Vector3.zero;
             parcelBox.transform.localScale = Vector3.one;
             parcelBox.ChangeLidPosToClosed();

@@ -63,7 +63,7 @@ public class ParcelHolderOnBike : MonoBehaviour {
 
 	        // The thrower is added per throw and removed when it reports it has finished.
 	        BallThrower ballThrower = parcel.parcelBox.gameObject.AddComponent<BallThrower>();
-	        ballThrower.OnThrowingFinished += HandleOnThrowingFinished ;
+	        ballThrower.OnThrowingFinished += () => HandleOnThrowingFinished(ballThrower);
 	        ballThrower.time = 0.4f;
 	        ballThrower.rotate = false;
 
@@ -84,9 +84,9 @@ public class ParcelHolderOnBike : MonoBehaviour {
 	    }
 	}
 
-	void HandleOnThrowingFinished ()
+	void HandleOnThrowingFinished (BallThrower ballThrower)
 	{
-	    Destroy(parcel.parcelBox.GetComponent<BallThrower>());
+	    Destroy(ballThrower);
 	}
 
     public void AttachParcelBoxToHolderDirectly(Parcel aPparcel)
@@ -153,6 +153,9 @@ public class ParcelHolderOnBike : MonoBehaviour {
 
     void OnBoxAppeared()
     {
+        // A parcel removed while it was scaling is no longer this holder's to place.
+        if (parcel == null)
+            return;
 
         // Reparented before moving to the holder position, so the rotation tween to zero is local
         // to the holder.

@@ -45,6 +45,7 @@ public class Postcard: IDeliverable {
         this.postcardModel.transform.parent = this.transform;
         this.postcardModel.transform.position = this.transform.position;
         this.postcardModel.transform.rotation = this.transform.rotation;
+        drawModel = this.postcardModel.transform.FindChild("3D_minigame_pc_card_front").gameObject;
     }
 
     public override void DisplayStamp(AnimalType animalType)

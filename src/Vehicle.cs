@@ -100,7 +100,7 @@ public class Vehicle : ActivableObject
 
         animalTransform.parent = animalInCarParent;
         animalTransform.localPosition = Vector3.zero;
-        animalTransform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        animalTransform.localRotation = Quaternion.identity;
         animalTransform.localScale = Vector3.one;
 
 

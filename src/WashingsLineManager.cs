@@ -31,6 +31,7 @@ public class WashingsLineManager : ActivableObject
         base.DeactivateObject();
 
         StopPlayingAnimation();
+        myAnimator.Update(0f);
 
         myAnimator.enabled = false;
     }

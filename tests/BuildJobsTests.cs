@@ -133,6 +133,15 @@ public class ActivableObjectTests : EngineTest {
 		ActivableObjectManager.ActivateEveryObjects();
 		Assert.False(scenery[0].activated);
 		Assert.True(scenery[2].activated);
+		// One destroyed before a pass takes it in is never checked.
+		ActivableObjectManager.DeactivateEveryObjects();
+		ActivableObject late = Scenery(0);
+		EngineLoop.Step();
+		Object.Destroy(late.gameObject);
+		EngineLoop.Step();
+		ActivableObjectManager.ActivateEveryObjects();
+		EngineLoop.Run(0.2f);
+		Assert.False(late.activated);
 	}
 
 	[Fact]
@@ -152,7 +161,7 @@ public class BirdWalkPointsTests : EngineTest {
 	[Fact]
 	public void EachPointIsDrawnOncePerRound() {
 		BirdWalkPointsManager points = Make<BirdWalkPointsManager>("walk points");
-		Transform[] all = new[] { points.transform }.Concat(Enumerable.Range(0, 4).Select(i => Make<BirdWalkPoint>("point " + i, points.transform).transform)).ToArray();
+		Transform[] all = Enumerable.Range(0, 4).Select(i => Make<BirdWalkPoint>("point " + i, points.transform).transform).ToArray();
 		EngineLoop.Step();
 		for (int round = 0; round < 3; round++) {
 			Transform[] drawn = Enumerable.Range(0, all.Length).Select(i => points.GetRandomWalkPoint()).ToArray();

@@ -219,6 +219,16 @@ public class PostOfficeTests : EngineTest {
 	}
 
 	[Fact]
+	public void APostcardGivenANewModelIsPaintedOnItsFront() {
+		Card();
+		Postcard first = card;
+		Card();
+		EngineLoop.Step();
+		first.AttachPostcardModel(card.postcardModel);
+		Assert.Same(front.gameObject, first.AddPaintingComponent().gameObject);
+	}
+
+	[Fact]
 	public void ButtonsForwardTouchesAndShowHideAndListenByType() {
 		MainCamera(new Vector3(0, 0, -10));
 		UnityInputDetectorBehaviour.mask = 1;

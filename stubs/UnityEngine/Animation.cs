@@ -156,6 +156,7 @@ namespace UnityEngine {
 		}
 
 		public void StopPlayback() { }
+		public void Update(float deltaTime) { ((IEngineUpdate)this).EngineUpdate(deltaTime); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
 			var l = GetLayer(layerIndex);
