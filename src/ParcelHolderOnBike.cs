@@ -53,6 +53,8 @@ public class ParcelHolderOnBike : MonoBehaviour {
     }
 
     void OnBoxScaled() {
+        if (parcel == null)
+            return;
         parcel.parcelBox.transform.parent = transform;
     }
 
