@@ -80,7 +80,7 @@ public class ElephantLifting : ElephantAnimalState {
 
     canWave = true;
     lookObjectHead.GetComponent<LookObject>().enabled = true;
-        modelAnimationSequence.AddLoopingAnimation("walk", 0.2f, 2f);
+        modelAnimationSequence.AddLoopingAnimation("walk", 0.2f);
         modelAnimationSequence.PlaySequence();
 
         // The choice also tells ElephantRest which rest to play, so it must happen before the path

@@ -19,6 +19,7 @@ public class HippoAnimalState : AnimalState {
 
   protected bool canWave = false;
   protected bool hasWaved = false;
+  bool isInvokingStopWaving = false;
 
   protected string waveAnimation = string.Empty;
   protected string waveReturnAnimation = string.Empty;
@@ -68,6 +69,12 @@ public class HippoAnimalState : AnimalState {
     hippoPathAnimationSequence.Pause();
     hippoModelAnimator.speed = 0f;
     hippoPathAnimator.speed = 0f;
+    // A wave's pending end would restart the animators during the pause, so it waits for the
+    // resume.
+    if (IsInvoking("StopWaving")) {
+      CancelInvoke("StopWaving");
+      isInvokingStopWaving = true;
+    }
   }
 
   override public void PlayAnimations ()
@@ -77,6 +84,10 @@ public class HippoAnimalState : AnimalState {
     hippoPathAnimationSequence.Resume(0.05f);
     hippoModelAnimator.speed = 1f;
     hippoPathAnimator.speed = 1f;
+    if (isInvokingStopWaving) {
+      isInvokingStopWaving = false;
+      Invoke("StopWaving", 2);
+    }
   }
 
   override public void WaveAtPanda ()

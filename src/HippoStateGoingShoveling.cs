@@ -15,7 +15,7 @@ public class HippoStateGoingShoveling : HippoAnimalState {
 
   IEnumerator GoingShoveling ()
   {
-    canWave = true;
+    canWave = false;
     hippoModelAnimator.CrossFade("downladder", 0.2f);
     hippoPathAnimationSequence.AddOnceAnimation("HippoPathDownLadder", "OnHippoPathDownLadderFinished", 0.2f);
     hippoPathAnimationSequence.PlaySequence();

@@ -26,13 +26,14 @@ public class HippoStateLayBricks : HippoAnimalState
     }
 
     /// <summary>
-    /// Bricks are reset and the index zeroed on every entry, so a rerun starts from the first
-    /// brick.
+    /// Bricks are reset, the index zeroed and the held brick cleared on every entry, so a rerun
+    /// starts from the first brick.
     /// </summary>
     IEnumerator LayBricks()
     {
         canWave = false;
         currentBrickIndex = 0;
+        currentBrick = null;
         ResetBricks();
 
         hippoModelAnimationSequence.AddOnceAnimation("placeBrick_loop_01", "OnPlaceBrickFinished");

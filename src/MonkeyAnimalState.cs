@@ -122,9 +122,8 @@ public class MonkeyAnimalState : AnimalState
         
         StopLookingPanda();
 
-        // CancelInvoke with no arguments also cancels every other pending Invoke on this
-        // component.
-        CancelInvoke();
+        // Cancels only the stop-wave timer, so the state's other pending invokes still run.
+        CancelInvoke("StopWaveAtPanda");
         StopCoroutine("WaitingForWavingCoroutine");
         // Also stops the polling loop, so another WaveAtPanda call is needed before the next wave.
         StopCoroutine("WaveAtPandaCoroutine");
@@ -179,11 +178,10 @@ public class MonkeyAnimalState : AnimalState
             pathAnimator.speed = 0;
         }
 
-        // CancelInvoke with no arguments clears all pending invokes on this component, not only
-        // the stop-wave timer.
+        // Only the stop-wave timer is cancelled, as it alone is restarted on resume.
         if (IsInvoking("StopWaveAtPanda"))
         {
-            CancelInvoke();
+            CancelInvoke("StopWaveAtPanda");
             isInvokingStopWave = true;
         }
 

@@ -38,6 +38,7 @@ public class MonkeySkateEdge : MonkeyAnimalState
 
         StopAllCoroutines();
         StopPlayingSounds();
+        DisableParticles();
 
         waitingForWaving = false;
         // The TempParent stays under pathPoint after this.
@@ -96,8 +97,6 @@ public class MonkeySkateEdge : MonkeyAnimalState
     /// </summary>
     private IEnumerator OnJumpOnRail()
     {
-        // This Invoke can be wiped by CancelInvoke in StopWaveAtPanda or PauseAnimations, and then
-        // the sparks never start.
         Invoke("ParticlesEnableDelay", 0.3f);
         modelAnimationSequence.AddOnceAnimation("jumpOnRail", "OnJumpOnFinished");
         modelAnimationSequence.PlaySequence();

@@ -71,7 +71,11 @@ public class RacoonStateCheckFruits : RacoonAnimalState
     void StopWaving()
     {
         StopWaveAtPanda();
-        ResumeAnimations();
+        // While paused the animations stay held; resuming the raccoon restarts them.
+        if(!paused)
+        {
+            ResumeAnimations();
+        }
         racoonModelAnimator.CrossFade("idle", 0.2f);
     }
 

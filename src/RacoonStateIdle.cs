@@ -50,9 +50,13 @@ public class RacoonStateIdle : RacoonAnimalState
     {
         CancelInvoke("StopWaving");
         StopWaveAtPanda();
-        racoonPathAnimationSequence.Resume();
-        racoonModelAnimationSequence.Resume();
-        racoonPathAnimator.speed = 1;
+        // While paused the animations stay held; resuming the raccoon restarts them.
+        if(!paused)
+        {
+            racoonPathAnimationSequence.Resume();
+            racoonModelAnimationSequence.Resume();
+            racoonPathAnimator.speed = 1;
+        }
         racoonModelAnimator.CrossFade("idle", 0.05f);
     }
 

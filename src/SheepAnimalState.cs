@@ -83,7 +83,10 @@ public class SheepAnimalState : AnimalState
         // While a wave is pending, the path animator stays stopped and the full 2 second wait
         // restarts.
         if (isInvokingStopWave)
+        {
+            isInvokingStopWave = false;
             Invoke("StopWaveAtPanda", 2);
+        }
         else
             pathAnimator.speed = 1;
     }

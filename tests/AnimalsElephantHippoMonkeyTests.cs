@@ -106,7 +106,7 @@ public class AnimalsElephantHippoMonkeyTests : EngineTest {
 		Elephant elephant = Animal<Elephant>(AnimalType.Elephant, 8, "elephantVoiceLifting", "elephantVoiceSkipping");
 		Animator model = Anim(root, "pickUpDumbbell 1 AttachBellToHand", "putDownDumbbell 1 DetachBell", "pickUpDrink 1 AttachBottle",
 			"pickUpTowel 1 AttachTowel", "pickUpRope 1 AttachRope", "putDownRope 1 DetachRope", "skipping 1 OnSkipping");
-		Animator path = Anim(Node("path")), towel = Anim(Node("towel")), rope = Anim(Node("rope"));
+		Animator path = Anim(Node("path"), "LiftToRest 3", "LiftToWipeFace 3"), towel = Anim(Node("towel")), rope = Anim(Node("rope"));
 		Transform sweat = Node("sweat");
 		elephant.sweatController = sweat.gameObject.AddComponent<SweatController>();
 		ParticleSystem stand = Make<ParticleSystem>("StandParticle", sweat);
@@ -154,6 +154,8 @@ public class AnimalsElephantHippoMonkeyTests : EngineTest {
 		Near(Vector3.zero, lifting.shadow.transform.localScale);
 		Until(() => Playing("elephantVoiceLifting"));
 		Until(() => lifting.bell2.parent == root);
+		Until(() => Is(path, "LiftToWipeFace") && path.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.8f);
+		Assert.True(Is(model, "walk") && model.GetComponent<AnimationSequence>().isRunning); // walks the whole path
 		Until(() => rest.towel.parent == rest.towelPoint);
 		machine.InterruptStateMachine();
 		Until(() => Is(model, "Empty") && rest.towel.parent == root);
@@ -193,6 +195,10 @@ public class AnimalsElephantHippoMonkeyTests : EngineTest {
 		Until(() => Playing("cement_rotating"));
 		Waved(model, "idlewave");
 		Assert.True(Playing("hippoVoiceHello"));
+		machine.PauseAnimations(); // the wave ends after the resume
+		EngineLoop.Run(3f);
+		Assert.Equal(0f, path.speed);
+		machine.PlayAnimations();
 		EngineLoop.Run(2.5f); // the wave ends
 		Freezes(model, path);
 		Until(() => shovel.parent == root);

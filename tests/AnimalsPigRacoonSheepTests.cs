@@ -171,6 +171,21 @@ public class AnimalsPigRacoonSheepTests : EngineTest {
 			Assert.True(EngineLoop.RunUntil(() => !Is(animator, "walk"), 2f));
 			Assert.True(Is(animator, state.EndsWith("3") ? "idle" : "checkfruit"));
 		}
+		Waves(machine);
+		machine.PauseAnimations(); // the wave ends during the pause
+		EngineLoop.Run(3f);
+		Assert.Equal(0f, racoon.racoonPathAnimator.speed);
+		machine.PlayAnimations();
+		foreach (string state in new[] { "RacoonPathGoingCheckFruits2", "RacoonPathGoingCheckFruits3" })
+			Assert.True(EngineLoop.RunUntil(() => Is(racoon.racoonPathAnimator, state), 20f));
+		machine.SendMessage("OnTriggerEnter", player);
+		Assert.True(EngineLoop.RunUntil(() => racoon.racoonPathAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f, 2f));
+		EngineLoop.Step();
+		machine.PauseAnimations(); // as the last walk ends: the raccoon waves, paused
+		Assert.True(EngineLoop.RunUntil(() => !machine.waitingOpportunityToWaveAtPanda, 1f));
+		EngineLoop.Run(3f);
+		Assert.Equal(0f, racoon.racoonPathAnimator.speed);
+		machine.PlayAnimations();
 		racoon.transform.localPosition = Vector3.one;
 		machine.InterruptStateMachine();
 		Assert.Equal(new Vector3(0, 0, 2), racoon.transform.localPosition);
@@ -207,7 +222,12 @@ public class AnimalsPigRacoonSheepTests : EngineTest {
 		Waves(machine);
 		Assert.True(Is(sheep.modelAnimator, "WalkWave"));
 		Assert.Equal(0f, sheep.pathAnimator.speed);
+		machine.PauseAnimations();
+		machine.PlayAnimations();
 		EngineLoop.Run(2f);
+		Assert.Equal(1f, sheep.pathAnimator.speed);
+		machine.PauseAnimations();
+		machine.PlayAnimations(); // no wave pending now
 		Assert.Equal(1f, sheep.pathAnimator.speed);
 		Assert.True(EngineLoop.RunUntil(() => sandwich.parent == hand, 5f));
 		EngineLoop.Run(0.6f);
