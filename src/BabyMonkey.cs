@@ -33,6 +33,8 @@ public class BabyMonkey : CowSceneCharacters {
     public void Interrupt()
     {
         StopAllCoroutines();
+        // The spin sound and catch timers would otherwise fire after the reset.
+        CancelInvoke();
 
         // Animators are reset before the sequences are stopped.
         rootAnimator.Play("EmptyState");

@@ -52,10 +52,10 @@ public class BearBirdAnimManager : MonoBehaviour
         myTransform.parent = targetPos;
 
         myTransform.localPosition = Vector3.zero;
-        myTransform.localRotation = new Quaternion(0,0,0,0);
+        myTransform.localRotation = Quaternion.identity;
 
         myAnimator.transform.localPosition = Vector3.zero;
-        myAnimator.transform.localRotation = new Quaternion(0,0,0,0);
+        myAnimator.transform.localRotation = Quaternion.identity;
 
     }
 
@@ -146,6 +146,7 @@ public class BearBirdAnimManager : MonoBehaviour
         LeanTween.cancel(gameObject);
         myTransform.parent = birdDefaultTransformParent;
         myTransform.position = birdDefaultPos;
+        myTransform.localEulerAngles = defaultEulerAngles;
     }
 
     /// <summary>

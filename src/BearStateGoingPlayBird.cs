@@ -49,6 +49,7 @@ public class BearStateGoingPlayBird : BearAnimalState
 
     public override void InterruptState()
     {
+        LeanTween.cancel(bearGameObject);
         modelAnimationSequence.Stop();
         modelAnimator.Play("EmptyState");
         base.InterruptState();
@@ -222,7 +223,7 @@ public class BearStateGoingPlayBird : BearAnimalState
         birdTransform = birdAnimationManager.myTransform;
         birdTransform.parent = bearHandForBird;
         birdTransform.localPosition = Vector3.zero;
-        birdTransform.rotation = new Quaternion(0,0,0,0);
+        birdTransform.rotation = Quaternion.identity;
         rotatedTowardsTweenStart = false;
         StopAllCoroutines();
         SendStateFinishEvent();

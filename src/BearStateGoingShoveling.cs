@@ -36,6 +36,7 @@ public class BearStateGoingShoveling : BearAnimalState
 
     public override void InterruptState()
     {
+        LeanTween.cancel(bearGameObject);
         modelAnimationSequence.Stop();
         modelAnimator.Play("EmptyState");
         base.InterruptState();
@@ -44,6 +45,8 @@ public class BearStateGoingShoveling : BearAnimalState
     IEnumerator StartingState()
     {
         canWave = false;
+        // Point 0 is restored before the turn, since the last walk left the bear's old position in it.
+        leanTweanPath.pts[0].position = defaultPosForPath1stPoint;
         yield return StartCoroutine(RotateTowardsSnowAndGo());
     }
 

@@ -120,7 +120,7 @@ public class BearStatePlayWithBird : BearAnimalState
         Quaternion rotation = bodyToRotate.rotation;
         birdAnimationManager.myTransform.parent = rotationTransformForBird;
         birdAnimationManager.myTransform.localPosition = Vector3.zero;
-        birdAnimationManager.myTransform.localRotation = new Quaternion(0,0,0,0);
+        birdAnimationManager.myTransform.localRotation = Quaternion.identity;
 
         yield return StartCoroutine(RotateTowardsPanda());
 
@@ -147,7 +147,7 @@ public class BearStatePlayWithBird : BearAnimalState
         yield return StartCoroutine(RotateBackToPath(rotation));
         birdAnimationManager.myTransform.parent = defaultBirdTransform;
         birdAnimationManager.myTransform.localPosition = Vector3.zero;
-        birdAnimationManager.myTransform.localRotation = new Quaternion(0,0,0,0);
+        birdAnimationManager.myTransform.localRotation = Quaternion.identity;
         // Restarts singing, which rolls a new random list of whistles.
         StartCoroutine(SingingWithBird());
 

@@ -51,8 +51,9 @@ public class CatChaseLeftState : CatAnimalState
 		}
 		yield return StartCoroutine(CheckForPause());
 		canWave = true;
-		// A blend of 0 switches to the run at once on the way back.
-		catModelAnimationSequence.AddLoopingAnimation("run", 0f, 10f);
+		// A blend of 0 switches to the run at once on the way back. The animator plays it, not the
+		// sequence, so the sequence stays idle and the cat can wave.
+		catModelAnimator.CrossFade("run", 0f);
 		catPathAnimationSequence.AddOnceAnimation("CatChaseLeftReturn", "OnCatChaseLeftReturnFinished", 0.2f, 0f, 0);
 		catPathAnimationSequence.PlaySequence();
 		catModelAnimationSequence.PlaySequence();

@@ -13,7 +13,7 @@ public class CowMonkeyPlayBallState : AnimalState {
 	}
 	
 	private IEnumerator CowMonkeyPlayBall(){
-		// Unsubscribed in the handler so a re-entered state does not fire finish twice.
+		// Unsubscribed in the handler and on interrupt so a re-entered state does not fire finish twice.
 		cowTeacher.OnPlayBallDone += HandleOnPlayBallDone;
 		cowTeacher.StartPlayBall();
 		// Cow and monkey start together; the cow waits for the monkey's ready event before
@@ -32,6 +32,7 @@ public class CowMonkeyPlayBallState : AnimalState {
 	{
 		// Both characters are interrupted so neither keeps running coroutines or holds the ball.
 		base.InterruptState();
+		cowTeacher.OnPlayBallDone -= HandleOnPlayBallDone;
 		cowTeacher.Interrupt();
 		babyMonkey.Interrupt();
 	}
@@ -92,9 +93,15 @@ public class CowMonkeySpinningState : AnimalState {
 		this.cowTeacher.WaveAtPanda();
 	}
 	
+	public override void StopWaveAtPanda(){
+		base.StopWaveAtPanda();
+		this.cowTeacher.StopWaveAtPanda();
+	}
+	
 	public override void InterruptState()
 	{
 		base.InterruptState();
+		cowTeacher.OnSpinningDone -= HandleOnSpinningDone;
 		cowTeacher.Interrupt();
 		babyMonkey.Interrupt();
 	}

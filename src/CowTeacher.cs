@@ -65,6 +65,10 @@ public class CowTeacher : CowSceneCharacters {
 
         this.StopWaveAtPanda();
         this.canWave = false;
+        // A new game starts with no catch counted and neither player ready.
+        this.receivedBallTime = 0;
+        this.CowReadyToPlayBall = false;
+        this.MonkeyReadyToPlayBall = false;
 		// The ball and monkey are returned to their parents before the animators are cleared.
 		this.ResetBall();
         this.DetachMonkey();

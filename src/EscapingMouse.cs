@@ -179,6 +179,8 @@ public class EscapingMouse : MonoBehaviour {
     /// </summary>
     public void Interrupt()
     {
+        // A routine waiting on a sequence would go on once the sequence stops.
+        StopAllCoroutines();
         pathAnimationSequence.Stop();
         modelAnimationSequence.Stop();
         

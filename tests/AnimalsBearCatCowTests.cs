@@ -177,17 +177,25 @@ public class AnimalsBearCatCowTests : EngineTest {
 		Until(() => S(model) == "BearBirdBackToTree");
 		// waiting as the second walk to the snow starts
 		Wave(bear, () => S(model) == "BearShovelWave");
+		Near(new Vector3(0, 0, 6), toSnow.leanTweanPath.pts[0].position); // from the path's own start
 		Until(() => stick.transform.parent == hand);
 		Until(whistling);
 		bear.animalStateMachine.InterruptStateMachine();
 		Until(null, 10);
 		Near(nest.position, bird.transform.position);
+		UnityEngine.Random.InitState(0); // walks to the snow
+		bear.animalStateMachine.StartAtRandomState();
+		Until(() => bear.transform.position.z > 7);
+		bear.animalStateMachine.InterruptStateMachine();
+		Vector3 at = bear.transform.position;
+		Until(null, 3);
+		Assert.Equal(at, bear.transform.position);
 		Assert.Equal("bearVoiceSing bearBirdSing bearShoveling bearVoiceSing bearVoiceSing bearBirdSing bearShoveling", string.Join(" ", seen));
 	}
 
 	Cat BuildCat() {
 		var cat = Animal<Cat>(AnimalType.Cat);
-		cat.catPathAnimator = Anim(At(0, cat), "CatChaseMouse1 CatChaseMouse2Return");
+		cat.catPathAnimator = Anim(At(0, cat), "CatChaseMouse1 CatChaseLeftReturn CatChaseMouse2Return");
 		cat.catModelAnimator = Anim(cat.catModel = At(0, cat.catPathAnimator), "wave");
 		cat.headLookObject = Look(cat.catModel);
 		cat.mouse1 = Mouse();
@@ -201,7 +209,7 @@ public class AnimalsBearCatCowTests : EngineTest {
 	static EscapingMouse Mouse() {
 		var mouse = Make<EscapingMouse>("mouse");
 		mouse.pathAnimator = Anim(mouse.myTransform = At(0, mouse), "Mouse1RunTable");
-		mouse.modelAnimator = Anim(At(0, mouse.myTransform), "EmptyState");
+		mouse.modelAnimator = Anim(At(0, mouse.myTransform), "EmptyState runToIdle");
 		return mouse;
 	}
 
@@ -212,13 +220,18 @@ public class AnimalsBearCatCowTests : EngineTest {
 		Wave(cat, () => S(cat.catModelAnimator, 1) == "wave");
 		Until(() => S(path) == "CatChaseMouse1");
 		Pause(cat, () => path.GetCurrentAnimatorStateInfo(0).normalizedTime, path, cat.mouse1.pathAnimator);
+		Until(() => S(path) == "CatChaseLeftReturn");
+		Wave(cat, () => path.speed == 0);
 		Until(() => S(path) == "CatChaseMouse2Return", 40);
-		Until(() => S(cat.mouse1.pathAnimator) == "Mouse1RunTable");
+		Until(() => S(cat.mouse1.modelAnimator) == "runToIdle");
 		cat.catModel.position = cat.mouse1.myTransform.position = Vector3.one;
 		cat.animalStateMachine.InterruptStateMachine();
+		bool ate = false;
+		cat.mouse1.OnMouse1EatingCake += () => ate = true;
 		Until(null, 10);
+		Assert.False(ate);
 		Assert.Equal(Vector3.zero, cat.catModel.position + cat.mouse1.myTransform.position);
-		Assert.Equal("mouse catYell mouse catYell", string.Join(" ", seen));
+		Assert.Equal("mouse catYell mouse catYell mouse", string.Join(" ", seen));
 	}
 
 	static T Character<T>(string root, string model) where T : CowSceneCharacters {
@@ -268,5 +281,28 @@ public class AnimalsBearCatCowTests : EngineTest {
 		Assert.Same(place, ball.transform.parent);
 		Near(place.position, ball.transform.position);
 		Assert.Equal("monkeyRotating mouse catYell", string.Join(" ", seen));
+		Func<string, object> handler = name => typeof(CowTeacher).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(teacher);
+		Assert.Null(handler("OnPlayBallDone"));
+		// the spin, then the ball game before the cow is in place, interrupted and begun again
+		UnityEngine.Random.InitState(1); // spin first
+		cow.animalStateMachine.StartAtRandomState();
+		Until(() => S(model) == "Spin");
+		cow.animalStateMachine.InterruptStateMachine();
+		Assert.Null(handler("OnSpinningDone"));
+		UnityEngine.Random.InitState(0); // the ball game first
+		cow.animalStateMachine.StartAtRandomState();
+		Until(() => S(root) == "WalkToBall");
+		Until(null, 0.2f);
+		cow.animalStateMachine.InterruptStateMachine();
+		UnityEngine.Random.InitState(0);
+		cow.animalStateMachine.StartAtRandomState();
+		monkey.PauseAnimations();
+		Until(null, 4);
+		Assert.Same(teacher.cowBallHold, ball.transform.parent); // waits for the monkey
+		monkey.PlayAnimations();
+		Until(() => S(model) == "Catch");
+		Until(() => S(model) != "Catch");
+		Assert.Equal("Throwing", S(model)); // a second round after the first catch
+		Assert.Single(seen, "monkeyRotating");
 	}
 }

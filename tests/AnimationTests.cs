@@ -155,7 +155,7 @@ public class AnimationSequenceTests : EngineTest {
 		mouse.Interrupt();
 		Assert.False(model.isRunning);
 		EngineLoop.Step();
-		Assert.True(cameOut >= 0f && Plays("EmptyState"));
+		Assert.True(cameOut < 0f && Plays("EmptyState"));
 
 		float start = ComeOut();
 		Assert.True(EngineLoop.RunUntil(() => cameOut >= 0f, 5f));
