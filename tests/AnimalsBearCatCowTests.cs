@@ -57,7 +57,7 @@ public class AnimalsBearCatCowTests : EngineTest {
 		var animal = scene.gameObject.AddComponent<T>();
 		loader.animalType = scene.animalType = animal.animalType = type;
 		loader.keepInScene = true;
-		loader.enabled = false; // streaming is job 9's
+		loader.enabled = false; // streaming is tested on its own
 		scene.postmanAnimalList = new() { animal };
 		return animal;
 	}

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The elephant, the hippo and the monkey on the map (jobs 10-18).
+/// The elephant, the hippo and the monkey on the map.
 /// </summary>
 public class AnimalsElephantHippoMonkeyTests : EngineTest {
 	Transform root;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 39: a vehicle on the map with its driver, the cinematic pause and the dust.
+/// A vehicle on the map with its driver, the cinematic pause and the dust.
 /// </summary>
 public class TrafficTests : EngineTest {
 	Vehicle car;
