@@ -46,8 +46,7 @@ public class Bag : MonoBehaviour
 
     public IDeliverable GetDeliverableFor( AnimalType animalType )
     {
-        IDeliverable deliverableToGet = deliverableList.Find( o => o.addressee == animalType );
-        return deliverableToGet;
+        return deliverableList.Find( o => o.addressee == animalType );
     }
     public bool ContainDeliverableFor( AnimalType animalType )
     {

@@ -207,8 +207,7 @@ public class BearStatePlayWithBird : BearAnimalState
     {
         for (int i = 0; i < maximumNumberOfAnimations; i++)
         {
-            int roll = UnityEngine.Random.Range(0, 1000000);
-            if (roll >= 500000)
+            if (UnityEngine.Random.Range(0, 1000000) >= 500000)
             {
                 AddNormalWhistling();
             }

@@ -81,10 +81,9 @@ public class BearStateShovelingSnow : BearAnimalState
 		// Each pass is a fair coin flip between left and right: values 500000 to 999999 go left, 0
 		// to 499999 go right. With a maximum of 3.5 the loop runs four times, because i is
 		// compared as a float.
-		for (int i = 0; (float)i < maximumNumberOfShovels; i++)
+		for (int i = 0; i < maximumNumberOfShovels; i++)
 		{
-			int num = UnityEngine.Random.Range(0, 1000000);
-			if (num >= 500000)
+			if (UnityEngine.Random.Range(0, 1000000) >= 500000)
 			{
 				modelAnimationSequence.AddOnceAnimation("BearShovelSnowLeft", "OnBearShovelSnowLeftFinished", 0.1f, 0f, 0);
 			}
@@ -228,11 +227,10 @@ public class BearStateShovelingSnow : BearAnimalState
 	{
 		// Example: a maximum of 5 with 2 throws made queues 3 more. The result truncates toward
 		// zero and is negative when more throws were made, so the loop then adds nothing.
-		int num = (int)(maximumNumberOfShovels - (float)numberOfShovelsMade);
-		for (int i = 0; i < num; i++)
+		int remainingShovels = (int)(maximumNumberOfShovels - numberOfShovelsMade);
+		for (int i = 0; i < remainingShovels; i++)
 		{
-			int num2 = UnityEngine.Random.Range(0, 1000000);
-			if (num2 >= 500000)
+			if (UnityEngine.Random.Range(0, 1000000) >= 500000)
 			{
 				modelAnimationSequence.AddOnceAnimation("BearShovelSnowLeft", "OnBearShovelSnowLeftFinished", 0.1f, 0f, 0);
 			}
@@ -250,16 +248,16 @@ public class BearStateShovelingSnow : BearAnimalState
 		// A paused animator (speed 0) ends the turn at once.
 		while (modelAnimator.speed > 0f)
 		{
-			Quaternion quaternion = Quaternion.LookRotation(pandaTransform.position - bearTransform.position);
-			quaternion = Quaternion.RotateTowards(bearTransform.rotation, quaternion, Time.deltaTime * pandaWaveRotSpeed);
+			Quaternion newRotation = Quaternion.LookRotation(pandaTransform.position - bearTransform.position);
+			newRotation = Quaternion.RotateTowards(bearTransform.rotation, newRotation, Time.deltaTime * pandaWaveRotSpeed);
 			// Keeps only the yaw part so the bear does not tilt toward the player's height. The
 			// turn stops once a frame brings no change, so the target was reached.
-			bearTransform.rotation = new Quaternion(0f, quaternion.y, 0f, quaternion.w);
-			if (quaternion == bearLastRotation)
+			bearTransform.rotation = new Quaternion(0f, newRotation.y, 0f, newRotation.w);
+			if (newRotation == bearLastRotation)
 			{
 				break;
 			}
-			bearLastRotation = quaternion;
+			bearLastRotation = newRotation;
 			yield return new WaitForEndOfFrame();
 		}
 	}
@@ -267,15 +265,15 @@ public class BearStateShovelingSnow : BearAnimalState
 	{
 		while (modelAnimator.speed > 0f)
 		{
-			Quaternion quaternion = Quaternion.LookRotation(snowTransform.position - bearTransform.position);
-			quaternion = Quaternion.RotateTowards(bearTransform.rotation, quaternion, Time.deltaTime * pandaWaveRotSpeed);
+			Quaternion newRotation = Quaternion.LookRotation(snowTransform.position - bearTransform.position);
+			newRotation = Quaternion.RotateTowards(bearTransform.rotation, newRotation, Time.deltaTime * pandaWaveRotSpeed);
 			// Unlike the turn toward the player, this keeps the full rotation, tilt included.
-			bearTransform.rotation = quaternion;
-			if (quaternion == bearLastRotation)
+			bearTransform.rotation = newRotation;
+			if (newRotation == bearLastRotation)
 			{
 				break;
 			}
-			bearLastRotation = quaternion;
+			bearLastRotation = newRotation;
 			yield return null;
 		}
 	}

@@ -14,9 +14,7 @@ public class BirdWalkPointsManager : MonoBehaviour
             Initialize();
 
         // Points are collected on first use, so children added later are not included.
-        var answer = randomPointsList.GetAny();
-
-	    return answer;
+        return randomPointsList.GetAny();
     }
 
     void Initialize()

@@ -29,14 +29,14 @@ public class CatAnimalState : AnimalState
 		// themselves.
 		if (!initialized)
 		{
-			Cat component = GetComponent<Cat>();
-			catModelAnimator = component.catModelAnimator;
-			catPathAnimator = component.catPathAnimator;
-			headLookObject = component.headLookObject;
-			bodyLookObject = component.bodyLookObject;
-			mouse1 = component.mouse1;
-			mouse2 = component.mouse2;
-			catModel = component.catModel;
+			Cat cat = GetComponent<Cat>();
+			catModelAnimator = cat.catModelAnimator;
+			catPathAnimator = cat.catPathAnimator;
+			headLookObject = cat.headLookObject;
+			bodyLookObject = cat.bodyLookObject;
+			mouse1 = cat.mouse1;
+			mouse2 = cat.mouse2;
+			catModel = cat.catModel;
 			// Stores the model's starting pose so an interrupt can snap it back.
 			catInitLocalPosition = catModel.localPosition;
 			catInitLocalRotation = catModel.localRotation;
@@ -51,7 +51,7 @@ public class CatAnimalState : AnimalState
 		// Uses a sequence already on the animator's object, otherwise adds one to this object.
 		if (anAnimationSequence == null)
 		{
-			anAnimationSequence = base.gameObject.AddComponent<AnimationSequence>();
+			anAnimationSequence = gameObject.AddComponent<AnimationSequence>();
 		}
 		anAnimationSequence.Initialize(anAnimator, 0);
 	}

@@ -23,8 +23,7 @@ public class CustomCsConnector : ICsConnector
 	{    
 		// Promotion, sound and music flags are persisted through SavingManager; every setter saves
 		// straight away.
-		var result = SavingManager.GetManager().promotionEnabled;
-        return result;
+		return SavingManager.GetManager().promotionEnabled;
 	}
     
 	public void SetShowPromotion(bool on)

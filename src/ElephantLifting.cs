@@ -102,8 +102,7 @@ public class ElephantLifting : ElephantAnimalState {
   string ChooseDrinkOrWipe ()
   {
     string chosenAnim = "LiftToRest";
-    int chooseAnim = Random.Range(0, 2);
-    if (chooseAnim == 0) {
+    if (Random.Range(0, 2) == 0) {
       chosenAnim = "LiftToWipeFace";
       restState.WipeFaceChosen();
     } else {

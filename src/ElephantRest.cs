@@ -193,8 +193,7 @@ public class ElephantRest : ElephantAnimalState {
   /// </summary>
   string ChooseNextState ()
   {
-    int chooseNextState = Random.Range(0, 3);
-    if (chooseNextState != 0) {
+    if (Random.Range(0, 3) != 0) {
 
       if (chosenPath == path.ToLifting) {
         chosenPath = path.ToSkippingRope;

@@ -23,6 +23,6 @@ public class InputDetectorInitializer : MonoBehaviour
 
     private void InitializeInputDetector()
     {
-        UnityInputDetectorBehaviour.mask = (int)this.inputDetectorMask;
+        UnityInputDetectorBehaviour.mask = this.inputDetectorMask;
     }
 }

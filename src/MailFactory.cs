@@ -152,14 +152,10 @@ public class MailFactory : MonoBehaviour {
     /// </summary>
     private ParcelGift GetRandomParcelGift()
     {
-        ParcelGift gift = giftGenerator.GenerateRandomGift();
-
-        return gift;
+        return giftGenerator.GenerateRandomGift();
     }
     private ParcelBox GetRandomParcelBox()
     {
-        ParcelBox box = boxGenerator.GenerateRandomBox();
-
-        return box;
+        return boxGenerator.GenerateRandomBox();
     }
 }

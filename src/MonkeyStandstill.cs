@@ -88,11 +88,11 @@ public class MonkeyStandstill : MonkeyAnimalState
 		//Get next activity state randomly
 		if(choice == 1) 
 		{
-            way = this.SkateEdge as AnimalState;
+            way = this.SkateEdge;
         }
         else
         {
-            way = this.SkateSlope as AnimalState;
+            way = this.SkateSlope;
         }
 		
 		return way;

@@ -72,8 +72,7 @@ public class PigAnimalState : AnimalState
         pigAnimator.CrossFade("StandWave", .1f);
         pig.RotateTo(ZenleTixPostman.zenleTixPostman.pandaPosition);
 
-        AnimalType animalType = AnimalType.Pig;
-        AnimalMapScenes.GetAnimalFromType(animalType).animalStateMachine.HasWaved();
+        AnimalMapScenes.GetAnimalFromType(AnimalType.Pig).animalStateMachine.HasWaved();
     }
 
     /// <summary>

@@ -133,8 +133,7 @@ public class PigStatePlayGame : PigAnimalState
     public override void WaveAtPanda()
     {
        
-       AnimalType animalType = AnimalType.Pig;
-       AnimalMapScenes.GetAnimalFromType(animalType).animalStateMachine.HasWaved();
+       AnimalMapScenes.GetAnimalFromType(AnimalType.Pig).animalStateMachine.HasWaved();
     }
 
     public override void StopWaveAtPanda()
@@ -193,7 +192,7 @@ public class PigStatePlayGame : PigAnimalState
 
     public override void InterruptState()
     {
-        base.StopAllCoroutines();
+        StopAllCoroutines();
         LeanTween.cancel(gameObject);
         door.ResetDoors();
         Reset();

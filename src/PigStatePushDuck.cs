@@ -119,7 +119,7 @@ public class PigStatePushDuck : PigAnimalState
     public override void InterruptState()
     {
         duckShouldPlaySound = true;
-        base.StopAllCoroutines();
+        StopAllCoroutines();
         door.ResetDoors();
         Reset();
         base.InterruptState();

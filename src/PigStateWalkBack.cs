@@ -66,7 +66,7 @@ public class PigStateWalkBack : PigAnimalState
     }
     public override void InterruptState()
     {
-        base.StopAllCoroutines();
+        StopAllCoroutines();
         LeanTween.cancel(gameObject);
         Reset();
         base.InterruptState();

@@ -201,8 +201,7 @@ public class RacoonAnimalState : AnimalState
         hasWaved = true;
         bodyLookObject.MaintainOrientation();
 
-        AnimalType animalType = AnimalType.Racoon;
-        AnimalMapScenes.GetAnimalFromType(animalType).animalStateMachine.HasWaved();
+        AnimalMapScenes.GetAnimalFromType(AnimalType.Racoon).animalStateMachine.HasWaved();
     }
 	
     protected virtual void StartLookAtPanda()

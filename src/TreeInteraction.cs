@@ -33,7 +33,7 @@ public class TreeInteraction : ShakableObstacleInteraction {
     }
 
     GameObject CreateDropItem () {
-        GameObject dropItem = Object.Instantiate (dropItemPrefab) as GameObject;
+        GameObject dropItem = Object.Instantiate (dropItemPrefab);
 
         dropItem.transform.name = dropItemPrefab.name;
 
@@ -50,7 +50,7 @@ public class TreeInteraction : ShakableObstacleInteraction {
     }
 
     void PlaceItemOverPanda (GameObject item) {
-        var tree = item.transform;
+        var itemTransform = item.transform;
 
         Vector3 pandaHeadPosition = ZenleTixPostman.zenleTixPostman.pandaHeadPoint.position;
 
@@ -58,7 +58,7 @@ public class TreeInteraction : ShakableObstacleInteraction {
         // tree's drop height directly above the panda.
         var dropPosition = Vector3Helper.ModifyY (pandaHeadPosition, dropPoint.position.y);
 
-        tree.position = dropPosition;
+        itemTransform.position = dropPosition;
     }
 
     void EmitParticles () {

@@ -330,9 +330,7 @@ public class Vehicle : ActivableObject
         }
         else
         {
-            int r = Random.Range(0, 3);
-
-            if (r > 1 && !wasReversed)
+            if (Random.Range(0, 3) > 1 && !wasReversed)
             {
                 LeanTween.move(gameObject, ReversePath(), m_Duration, hash.ToHash());
                 wasReversed = true;
@@ -358,10 +356,10 @@ public class Vehicle : ActivableObject
 
     private Vector3[] ReversePath()
     {
-        var r = new System.Collections.Generic.List<Vector3>(m_LeanTweenPath.vec3);
-        r.Reverse();
+        var points = new System.Collections.Generic.List<Vector3>(m_LeanTweenPath.vec3);
+        points.Reverse();
 
-        return r.ToArray();
+        return points.ToArray();
     }
 
     private void OnDrivingComplete()
