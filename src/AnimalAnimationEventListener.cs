@@ -7,9 +7,9 @@ using System.Collections.Generic;
 public class AnimalAnimationEventListener : MonoBehaviour {
 	List<GameObject> gameObjectsToSearch = new List<GameObject>();
 
-	public void AddGameObjectToSearch(GameObject gameObject) {
-		if (!gameObjectsToSearch.Contains(gameObject))
-			gameObjectsToSearch.Add(gameObject);
+	public void AddGameObjectToSearch(GameObject objectToSearch) {
+		if (!gameObjectsToSearch.Contains(objectToSearch))
+			gameObjectsToSearch.Add(objectToSearch);
 	}
 
 	void OnHonkingFinished() {

@@ -57,9 +57,9 @@ public class BallThrower : MonoBehaviour {
 	void SetSpeedBasedOnTime(Vector3 target){
 		Vector3 difference = transform.position - target;
 		// Zeroes Y, so this is the horizontal (XZ) distance, as in CalculateVelocity.
-		float diffOnXZSqrMagnitude = Vector3Helper.ModifyY(difference, 0f).magnitude;
+		float diffOnXZMagnitude = Vector3Helper.ModifyY(difference, 0f).magnitude;
 		// With distance 4 and time 1, speedOnXZ is 4 units per second.
-		speedOnXZ = diffOnXZSqrMagnitude / time;
+		speedOnXZ = diffOnXZMagnitude / time;
 	}
 	
 	Vector3 CalculateVelocity(Vector3 target, Vector3 gravity){

@@ -59,8 +59,8 @@ public class BearStateChoppingWood : AnimalState
     void AddChoppingAnimation()
     {
         // The loop lasts a random 4 to 7 seconds, for example 5.3 s, with a 0.2 s blend in.
-        float random = Random.Range(4.0f,7.0f);
-        animationSequence.AddLoopingAnimation("BearChoppingWood", 0.2f, random);
+        float loopDuration = Random.Range(4.0f,7.0f);
+        animationSequence.AddLoopingAnimation("BearChoppingWood", 0.2f, loopDuration);
 
     }
 }

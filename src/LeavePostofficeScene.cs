@@ -120,9 +120,9 @@ public class LeavePostofficeScene : IPostmanScene
 
     private void HideRenderers()
     {
-        foreach(var v in renderersToHide)
+        foreach(var rendererToHide in renderersToHide)
         {
-            v.enabled = false;
+            rendererToHide.enabled = false;
         }
     }
 

@@ -66,8 +66,8 @@ public class MinigamesManager : MonoBehaviour
             }
             else
             {
-                PostcardModel obj = deliverableOnScale.GetComponent<PostcardModel>();
-                postcardInCreation.AttachPostcardModel(obj);
+                PostcardModel postcardModel = deliverableOnScale.GetComponent<PostcardModel>();
+                postcardInCreation.AttachPostcardModel(postcardModel);
             }
 
             deliverableOnScale = null;

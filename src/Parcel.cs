@@ -29,18 +29,18 @@ public class Parcel : IDeliverable
         if(parcelBox != null)
         {
             ChangeMaterialForMap[] tabForRemoveProbes = parcelBox.GetComponentsInChildren<ChangeMaterialForMap>();
-            foreach(ChangeMaterialForMap go in tabForRemoveProbes)
+            foreach(ChangeMaterialForMap changeMaterialForMap in tabForRemoveProbes)
             {
-                go.ChangeMaterial();
+                changeMaterialForMap.ChangeMaterial();
             }
         }
 
         if(parcelGift != null)
         {
             ChangeMaterialForMap[] tabForRemoveProbes = parcelGift.GetComponentsInChildren<ChangeMaterialForMap>();
-            foreach(ChangeMaterialForMap go in tabForRemoveProbes)
+            foreach(ChangeMaterialForMap changeMaterialForMap in tabForRemoveProbes)
             {
-                go.ChangeMaterial();
+                changeMaterialForMap.ChangeMaterial();
             }
         }
     }

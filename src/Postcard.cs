@@ -78,8 +78,8 @@ public class Postcard: IDeliverable {
         pars.easeType = LeanTweenType.easeInBack;
         // Moves down 1.5 units from the current position, so calling it twice moves the card down
         // twice.
-        Vector3 nls = new Vector3(transform.localPosition.x, transform.localPosition.y - 1.5f, transform.localPosition.z);
-        LeanTween.moveLocal(gameObject, nls, 0.8f, pars.ToHash());
+        Vector3 newLocalPosition = new Vector3(transform.localPosition.x, transform.localPosition.y - 1.5f, transform.localPosition.z);
+        LeanTween.moveLocal(gameObject, newLocalPosition, 0.8f, pars.ToHash());
     }
 
     public PostcardCanvas AddPaintingComponent() {

@@ -52,7 +52,7 @@ public class SheepStatePainting : SheepAnimalState
 	{
 		// Six 0s and six 1s give both choices equal weight in the pool used for the random
 		// animation picks.
-		List<int> outfitAccessoryId = new List<int>()
+		List<int> animationChoices = new List<int>()
 		{
 			0,
 			1,
@@ -68,7 +68,7 @@ public class SheepStatePainting : SheepAnimalState
 			1
 		};
 		
-		this.randomPool = new RandomList<int>(outfitAccessoryId);
+		this.randomPool = new RandomList<int>(animationChoices);
 	}
 	
 	/// <summary>

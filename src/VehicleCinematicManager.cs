@@ -41,14 +41,14 @@ public class VehicleCinematicManager : MonoBehaviour
     public void OnDestroy()
     {
         instance = null;
-        var materials = transform.GetComponentsInChildren<SkinnedMeshRenderer>();
-        Debug.Log("OnDestroy called: " + materials.Length);
-        for (int x = 0; x < materials.Length; x++)
+        var renderers = transform.GetComponentsInChildren<SkinnedMeshRenderer>();
+        Debug.Log("OnDestroy called: " + renderers.Length);
+        for (int x = 0; x < renderers.Length; x++)
         {
-            for (int y = 0; y < materials[x].materials.Length; y++)
+            for (int y = 0; y < renderers[x].materials.Length; y++)
             {
-                Destroy(materials[x].materials[y]);
-                Debug.Log("Destroyed material: " + materials[x].materials[y].name);
+                Destroy(renderers[x].materials[y]);
+                Debug.Log("Destroyed material: " + renderers[x].materials[y].name);
             }
         }        
     }
