@@ -53,7 +53,7 @@ public class Intro : MonoBehaviour {
     void OnEnableTestMode() {
         // Creating the object is enough; the added console component runs on its own.
         var go = new GameObject();
-        var obbetorDebugConsole = go.AddComponent<ObbetorDebugConsole>();
+        go.AddComponent<ObbetorDebugConsole>();
     }
 
     void ShowCrossPromotion() {
